@@ -1,0 +1,11 @@
+namespace Landeno.RalnerenBridge.Infrastructure.Tracking.Enums;
+
+/// <summary>
+/// Final outcome of a bridge process run, reported in telemetry.
+/// </summary>
+public enum RalnerenBridgeForRevitProcessStatus
+{
+    Success,
+    Canceled,
+    Failed
+}

@@ -1,0 +1,20 @@
+using System;
+
+namespace WelnoFen.Data.Domain.Modules.SplashScrenAds
+{
+    /// <summary>
+    /// One record per click on an ad; AdId holds the Id of the SplashScreenAd that was clicked.
+    /// </summary>
+    public class SplashScreenAdClick
+    {
+        public string Id { get; set; }
+        public string AdId { get; set; }
+        public DateTime Date { get; set; }
+        public string DxInstanceId { get; set; }
+        public string DxVersion { get; set; }
+        public string AppName { get; set; }
+        public string AppVersion { get; set; }
+        public string Region { get; set; }
+        public string Sector { get; set; }
+    }
+}
