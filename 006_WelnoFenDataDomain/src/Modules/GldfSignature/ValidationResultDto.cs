@@ -12,5 +12,10 @@ public enum ValidationResultDto
         Expired,
         CorruptZipFile,
         CorruptGldfFile,
-        FileTooLarge
+        FileTooLarge,
+        Compliant,
+        CompliantPublic,
+        CompliantPublicUnknownAuthor,
+        Trusted,
+        TrustedPublic
     }

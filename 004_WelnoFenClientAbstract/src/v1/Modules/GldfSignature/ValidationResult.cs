@@ -13,6 +13,11 @@ namespace WelnoFen.Client.Abstract.v1.Modules.GldfSignature
         Expired,
         CorruptZipFile,
         CorruptGldfFile,
-        FileTooLarge
+        FileTooLarge,
+        Compliant,
+        CompliantPublic,
+        CompliantPublicUnknownAuthor,
+        Trusted,
+        TrustedPublic
     }
 }

@@ -6,7 +6,7 @@ namespace WelnoFen.Client.Abstract.v2.Modules.License;
 /// Client-side contract for the licensing service; every call is asynchronous and accepts an
 /// optional cancellation token.
 /// </summary>
-public interface ILicenseModule
+public partial interface ILicenseModule
 {
     /// <summary>
     /// Upper bound for polling the service, paired with PollingCheckInterval; both are settable by

@@ -11,7 +11,7 @@ namespace WelnoFen.Client.Abstract.v2.Modules.License
     /// and CheckPendingActivationAsync polls the activation until it finishes. Every call is
     /// authenticated with the browser token.
     /// </summary>
-    public interface ILicenseModule
+    public partial interface ILicenseModule
     {
         /// <summary>
         /// Asks the license system for a list of all applicable contracts for a specific user (via browser-token)

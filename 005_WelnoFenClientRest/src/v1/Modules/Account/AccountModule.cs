@@ -49,8 +49,8 @@ public class AccountModule : IAccountModule
         var response = await _sharpClientFacade.Client.ExecutePostAsync(request, ct).ConfigureAwait(false);
         response.ThrowOnUnauthorized();
 
-        // Any failure other than 401 or 403 yields Failed rather than an exception.
-        return response.IsSuccessful ? SignInStatus.Success : SignInStatus.Failed;
+        // Any failure other than 401 or 403 yields ServerError rather than an exception.
+        return response.IsSuccessful ? SignInStatus.LoggedOut : SignInStatus.ServerError;
     }
 
     public async Task<UserInfo> GetUserInfoAsync(string token, CancellationToken ct = default)

@@ -90,11 +90,11 @@ namespace WelnoFen.Client.Rest.v1.Modules.License
 		{
 			var timeoutTask = Task.Delay(PollingTimeout, ct);
 
-			var requiredState = ContractActivationState.Unknown;
+			var requiredState = ContractActivationState.InProgress;
 
 			// A state is fetched only while the timeout is still running; on timeout the last
-			// state read is returned, which may be Unknown.
-			while (!timeoutTask.IsCompleted && (requiredState = await GetContractActivationState(jobId, token, ct).ConfigureAwait(false)) == ContractActivationState.Unknown)
+			// state read is returned, which may be InProgress.
+			while (!timeoutTask.IsCompleted && (requiredState = await GetContractActivationState(jobId, token, ct).ConfigureAwait(false)) == ContractActivationState.InProgress)
 			{
 				// With the defaults of 2 minutes and 5 seconds this makes about 24 polls;
 				// cancellation ends the wait with an exception.
@@ -143,6 +143,21 @@ namespace WelnoFen.Client.Rest.v1.Modules.License
 			response.ThrowOnFaulted();
 
 			return response.Data;
+		}
+
+		public Task<DeactivationInfo> BeginDeactivateProductAsync(string fingerprint, string productId, CancellationToken ct = default)
+		{
+			throw new NotSupportedException();
+		}
+
+		public Task EndDeactivateProductAsync(string activationId, string revocationProof, CancellationToken ct = default)
+		{
+			throw new NotSupportedException();
+		}
+
+		public Task RejectRevocationAsync(string activationId, CancellationToken ct = default)
+		{
+			throw new NotSupportedException();
 		}
 
 		public async Task<NonPartnerImportStatusResponse> GetNonPartnerImportStatusAsync(System.Version version, CancellationToken ct = default)

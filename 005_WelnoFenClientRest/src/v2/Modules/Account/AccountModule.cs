@@ -53,10 +53,10 @@ public class AccountModule : IAccountModule
 
 		if (response.IsSuccessful)
 		{
-			return SignInStatus.Succeeded;
+			return SignInStatus.LoggedOut;
 		}
 
-		return SignInStatus.Failed;
+		return SignInStatus.ServerError;
 	}
 
 	/// <inheritdoc />
@@ -231,24 +231,24 @@ public class AccountModule : IAccountModule
 	{
 		if (signUpResponse.IsSuccessful)
 		{
-			return SignUpStatus.Succeeded;
+			return SignUpStatus.AccountCreated;
 		}
 
 		return signUpResponse.StatusCode switch
 		{
-			HttpStatusCode.Conflict => SignUpStatus.ConflictingAccount,
+			HttpStatusCode.Conflict => SignUpStatus.EmailAlreadyExists,
 			HttpStatusCode.BadRequest => CreateForBadRequest(),
-			HttpStatusCode.InternalServerError => SignUpStatus.Failed,
-			_ => throw signUpResponse.ErrorException is not null
+			HttpStatusCode.InternalServerError => SignUpStatus.ServerError,
+			_ => throw (signUpResponse.ErrorException is not null
 				? new UnsuccessfulRequestException($"Unknown StatusCode: {signUpResponse.StatusCode}", signUpResponse.ErrorException, (int)signUpResponse.StatusCode)
-				: new UnsuccessfulRequestException($"Unknown StatusCode: {signUpResponse.StatusCode}", (int)signUpResponse.StatusCode)
+				: new UnsuccessfulRequestException($"Unknown StatusCode: {signUpResponse.StatusCode}", (int)signUpResponse.StatusCode))
 		};
 
 		SignUpStatus CreateForBadRequest() {
 			var content = signUpResponse.Content?.Replace("\"", "", StringComparison.Ordinal) ?? string.Empty;
 			return Enum.TryParse<SignUpStatus>(content, out var status)
 				? status
-				: SignUpStatus.InvalidCredentials;
+				: SignUpStatus.IncompleteData;
 		}
 	}
 }

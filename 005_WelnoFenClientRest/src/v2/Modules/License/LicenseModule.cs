@@ -10,6 +10,7 @@ using WelnoFen.Client.Abstract.v2.Modules.License;
 using WelnoFen.Client.Rest.Extensions;
 using WelnoFen.Client.Rest.Infrastructure;
 using WelnoFen.Data.Domain.Modules.Contract;
+using Landeno.LicensingService.Abstract;
 using RestSharp;
 
 namespace WelnoFen.Client.Rest.v2.Modules.License;
@@ -83,7 +84,7 @@ public class LicenseModule(SharpClientFacade sharpClientFacade) : ILicenseModule
 
             // If we found our contract in the list of all contracts, and its device status is active
             // => Contract creation was successful, go ahead and return the contract
-            if (currentContract?.DeviceStatus is DeviceStatus.Active)
+            if (currentContract?.DeviceStatus is DeviceStatus.AlreadyActivated)
                 return currentContract;
 
             // Still waiting for contract creation, poll again after check interval; while we wait, we can observe the request ct and everything's good
@@ -177,15 +178,15 @@ public class LicenseModule(SharpClientFacade sharpClientFacade) : ILicenseModule
     {
         // Poll GetContractActivationState until PollingTimeout has elapsed or if PollingToken is cancelled.
         var timeoutTask = Task.Delay(PollingTimeout, ct);
-        ContractActivationState requiredState = ContractActivationState.Undefined;
+        ContractActivationState requiredState = ContractActivationState.InProgress;
         // The timeout is checked before each request, so one status call may still run after the
-        // timeout has elapsed; any state other than Undefined ends polling at once.
-        while (!timeoutTask.IsCompleted && (requiredState = await GetContractActivationState(jobId, token, ct).ConfigureAwait(false)) is ContractActivationState.Undefined)
+        // timeout has elapsed; any state other than InProgress ends polling at once.
+        while (!timeoutTask.IsCompleted && (requiredState = await GetContractActivationState(jobId, token, ct).ConfigureAwait(false)) is ContractActivationState.InProgress)
             await Task.Delay(PollingCheckInterval, ct).ConfigureAwait(false);
 
         // If we are here we either have the required state set => the creation is done or the operation ended with another state.
-        // Or we have an undefined state at the end meaning the operation simply timed out, because the state never changed.
-        // To differentiate this, we simply return the state the operation is in, which might be undefined here.
+        // Or we have an in-progress state at the end meaning the operation simply timed out, because the state never changed.
+        // To differentiate this, we simply return the state the operation is in, which might be in progress here.
         return requiredState;
     }
 
@@ -287,4 +288,142 @@ public class LicenseModule(SharpClientFacade sharpClientFacade) : ILicenseModule
 
         return response.Data;
     }
+
+    /// <inheritdoc />
+    public Task<IEnumerable<ContractInfo>> GetContractsAsync(string browserToken, string fingerPrint, string browserLocale, string installerLocale, CancellationToken ct = default)
+    {
+        if (string.IsNullOrWhiteSpace(browserToken))
+            throw new ArgumentException("Token must not be null or empty", nameof(browserToken));
+
+        if (string.IsNullOrWhiteSpace(fingerPrint))
+            throw new ArgumentException("Fingerprint must not be null or empty", nameof(fingerPrint));
+
+        return GetContractsInternalAsync(browserToken, fingerPrint, browserLocale, installerLocale, ct);
+    }
+
+    private async Task<IEnumerable<ContractInfo>> GetContractsInternalAsync(string browserToken, string fingerPrint, string browserLocale, string installerLocale, CancellationToken ct)
+    {
+        // Create request; the fingerprint goes Base64 encoded, as for the lcid overload
+        var request = new RestRequest("v2/License/Contracts")
+            .AddHeader("DosUserAuthToken", browserToken)
+            .AddQueryParameter("fingerPrint", Base64Converter.Base64Encode(fingerPrint))
+            .AddQueryParameter("browserLocale", browserLocale)
+            .AddQueryParameter("installerLocale", installerLocale);
+
+        // Get response
+        var response = await sharpClientFacade.Client
+            .ExecuteGetAsync<IEnumerable<ContractInfo>>(request, ct)
+            .ConfigureAwait(false);
+
+        response.ThrowOnFaulted();
+
+        return response.Data!;
+    }
+
+    /// <inheritdoc />
+    public async Task<ContractActivationState> ActivateContractAsync(string browserToken, string contractId, string contractVersion, string fingerprint, CancellationToken ct = default)
+    {
+        // Start the activation; the backend answers with the activation id
+        var request = new RestRequest("v2/License/Activations", Method.Post)
+            .AddHeader("DosUserAuthToken", browserToken)
+            .AddJsonBody(new { contractId, contractVersion, fingerprint });
+
+        var response = await sharpClientFacade.Client
+            .ExecutePostAsync<string>(request, ct)
+            .ConfigureAwait(false);
+
+        response.ThrowOnFaulted();
+
+        // Poll the activation until it leaves InProgress or PollingTimeout has elapsed, as the job-based overload does.
+        var timeoutTask = Task.Delay(PollingTimeout, ct);
+        ContractActivationState? state = null;
+        while (!timeoutTask.IsCompleted && (state = await CheckPendingActivationAsync(browserToken, response.Data!, ct).ConfigureAwait(false)) is null or ContractActivationState.InProgress)
+            await Task.Delay(PollingCheckInterval, ct).ConfigureAwait(false);
+
+        return state ?? ContractActivationState.InProgress;
+    }
+
+    /// <inheritdoc />
+    public async Task<ContractActivationState?> CheckPendingActivationAsync(string browserToken, string activationId, CancellationToken ct = default)
+    {
+        var request = new RestRequest("v2/License/Activations/" + activationId)
+            .AddHeader("DosUserAuthToken", browserToken);
+
+        var response = await sharpClientFacade.Client
+            .ExecuteGetAsync<string>(request, ct)
+            .ConfigureAwait(false);
+
+        response.ThrowOnFaulted();
+
+        return ToActivationState(response);
+    }
+
+    /// <inheritdoc />
+    public async Task<LicenseRequestResult> RequestLicenseAsync(string browserToken, string productId, string contractId, CancellationToken ct = default)
+    {
+        var request = new RestRequest("v2/License/LicenseRequests", Method.Post)
+            .AddHeader("DosUserAuthToken", browserToken)
+            .AddJsonBody(new { productId, contractId });
+
+        var response = await sharpClientFacade.Client
+            .ExecutePostAsync<LicenseRequestResult>(request, ct)
+            .ConfigureAwait(false);
+
+        response.ThrowOnFaulted();
+
+        return response.Data!;
+    }
+
+    /// <inheritdoc />
+    public async Task<DeactivationInfo?> BeginDeactivateProductAsync(string browserToken, string fingerprint, string productId, CancellationToken ct = default)
+    {
+        var request = new RestRequest("v2/License/Deactivations", Method.Post)
+            .AddHeader("DosUserAuthToken", browserToken)
+            .AddJsonBody(new { fingerprint, productId });
+
+        var response = await sharpClientFacade.Client
+            .ExecutePostAsync<DeactivationInfo>(request, ct)
+            .ConfigureAwait(false);
+
+        response.ThrowOnFaulted();
+
+        // An empty answer means there is nothing to deactivate
+        return response.Data;
+    }
+
+    /// <inheritdoc />
+    public async Task<ContractActivationState?> EndDeactivateProductAsync(string browserToken, string activationId, string revocationProof, CancellationToken ct = default)
+    {
+        var request = new RestRequest("v2/License/Deactivations/" + activationId, Method.Post)
+            .AddHeader("DosUserAuthToken", browserToken)
+            .AddJsonBody(new { revocationProof });
+
+        var response = await sharpClientFacade.Client
+            .ExecutePostAsync<string>(request, ct)
+            .ConfigureAwait(false);
+
+        response.ThrowOnFaulted();
+
+        return ToActivationState(response);
+    }
+
+    /// <inheritdoc />
+    public async Task<bool> RejectRevocationAsync(string browserToken, string activationId, CancellationToken ct = default)
+    {
+        var request = new RestRequest("v2/License/Deactivations/" + activationId, Method.Delete)
+            .AddHeader("DosUserAuthToken", browserToken);
+
+        var response = await sharpClientFacade.Client
+            .ExecuteAsync(request, ct)
+            .ConfigureAwait(false);
+
+        response.ThrowOnUnauthorized();
+
+        // Whether the backend accepted the rejection
+        return response.IsSuccessful;
+    }
+
+    // An empty answer carries no state
+    private static ContractActivationState? ToActivationState(RestResponse<string> response) =>
+        string.IsNullOrEmpty(response.Data) ? null : response.ParseEnum<ContractActivationState>();
 }

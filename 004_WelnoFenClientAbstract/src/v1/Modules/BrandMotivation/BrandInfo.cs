@@ -1,0 +1,6 @@
+namespace WelnoFen.Client.Abstract.v1.Modules.BrandMotivation;
+
+public record BrandInfo
+{
+  public string? BrandName { get; set; }
+}
