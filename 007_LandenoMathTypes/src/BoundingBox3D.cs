@@ -321,8 +321,9 @@ namespace Landeno.MathTypes
                                 );
 
                                 // The distance measures how far a plane hit lies outside the box
-                                // on Y and Z only; a hit on or inside the box gives 0.
-                                dVals[i] = Math.Max(0, MinPoint.Y - vVals[i].Y) + Math.Max(0, vVals[i].Y - MaxPoint.Y)
+                                // on X, Y and Z; a hit on or inside the box gives 0.
+                                dVals[i] = Math.Max(0, MinPoint.X - vVals[i].X) + Math.Max(0, vVals[i].X - MaxPoint.X)
+                                         + Math.Max(0, MinPoint.Y - vVals[i].Y) + Math.Max(0, vVals[i].Y - MaxPoint.Y)
                                          + Math.Max(0, MinPoint.Z - vVals[i].Z) + Math.Max(0, vVals[i].Z - MaxPoint.Z);
                                 // NaN coordinates from a zero direction component are turned into
                                 // an infinite distance so that they can never be accepted.

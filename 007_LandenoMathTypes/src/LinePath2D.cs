@@ -153,9 +153,8 @@ public class LinePath2D
     /// </summary>
     public int MinimumPointCount
     {
-        // The getter returns at most the absolute minimum (3 when closed, 2 when open), while the
-        // setter stores at least that value, so the stored value only rises.
-        get => Math.Min(_minimumPointCount, AbsoluteMinimumPointCount);
+        // Both getter and setter keep at least the absolute minimum (3 when closed, 2 when open).
+        get => Math.Max(_minimumPointCount, AbsoluteMinimumPointCount);
         set => _minimumPointCount = Math.Max(value, AbsoluteMinimumPointCount);
     }
 
@@ -1608,18 +1607,17 @@ public class LinePath2D
     /// <param name="other">Anderer Pfad.</param>
     public void InsertPointsAtIntersection(LinePath2D other)
     {
-        // idCount counts segments; with a closed path it also wraps the last segment back to point
-        // 0 through the modulo below.
+        // idCount counts segments; only a closed path wraps its last segment back to point 0.
         int idCount = Closed ? _points.Count : _points.Count - 1;
         int otherCount = other.Closed ? other._points.Count : other._points.Count - 1;
         for (int id = 0; id < idCount; ) //! id um 1 inkrementieren, wenn alle Punkte für id bearbeitet sind
         {
-            int cp1 = (id + 1) % idCount;
+            int cp1 = (id + 1) % _points.Count;
             var srcL = new Line2D(_points[id], _points[cp1]);
             bool ptInserted = false;
             for (int o = 0; o < otherCount; ++o)
             {
-                int ncp1 = (o + 1) % otherCount;
+                int ncp1 = (o + 1) % other._points.Count;
                 var otherL = new Line2D(other._points[o], other._points[ncp1]);
                 if (srcL.Touches(otherL, out var isect))
                 {

@@ -150,15 +150,14 @@ namespace Landeno.MathTypes
                 double theta = i * angle;
                 theta = clockwise ? startAngle - theta : theta + startAngle;
 
-                // The Z offset adds center.Z to center, so each point's Z is twice center.Z.
-                polyLine.Add(center + new Vector3D(radius * System.Math.Cos(theta), radius * System.Math.Sin(theta), center.Z));
+                polyLine.Add(center + new Vector3D(radius * System.Math.Cos(theta), radius * System.Math.Sin(theta), 0));
             }
 
             if (appendEndPoint)
             {
                 double theta = i * angle ;
                 theta = clockwise ? startAngle - theta : theta + startAngle;
-                polyLine.Add(center + new Vector3D(radius * System.Math.Cos(theta), radius * System.Math.Sin(theta), center.Z));
+                polyLine.Add(center + new Vector3D(radius * System.Math.Cos(theta), radius * System.Math.Sin(theta), 0));
             }
 
             return polyLine;
@@ -209,13 +208,13 @@ namespace Landeno.MathTypes
                 polyLine.Add(center + new Vector3D(
                     radius * System.Math.Cos(theta),
                     radius * System.Math.Sin(theta),
-                    center.Z));
+                    0));
             }
 
             if (appendEndPoint)
             {
                 double theta = startAngle + i * angle;
-                polyLine.Add(center + new Vector3D(radius * System.Math.Cos(theta), radius * System.Math.Sin(theta), center.Z));
+                polyLine.Add(center + new Vector3D(radius * System.Math.Cos(theta), radius * System.Math.Sin(theta), 0));
             }
 
             return polyLine;
@@ -293,16 +292,16 @@ namespace Landeno.MathTypes
                 "y muss > 0 sein");
 
             return new List<Vector3D>() {
-                center + new Vector3D(-x / 2.0, -y / 2.0, center.Z),
-                center + new Vector3D(x / 2.0, -y / 2.0, center.Z),
-                center + new Vector3D(x / 2.0, y / 2.0, center.Z),
-                center + new Vector3D(-x / 2.0, y / 2.0, center.Z)
+                center + new Vector3D(-x / 2.0, -y / 2.0, 0),
+                center + new Vector3D(x / 2.0, -y / 2.0, 0),
+                center + new Vector3D(x / 2.0, y / 2.0, 0),
+                center + new Vector3D(-x / 2.0, y / 2.0, 0)
             };
         }
 
         /// <summary>
         /// Outline of an I-section, 12 points counter-clockwise from the lower-left flange corner.
-        /// The web is centred on x. As in the other 3D builders, Z comes out as twice center.Z.
+        /// The web is centred on x.
         /// </summary>
         public static List<Vector3D> CreateIProfile(
             Vector3D center,
@@ -332,18 +331,18 @@ namespace Landeno.MathTypes
                 "flangeThickness muss < als y/2 sein");
 
             return new List<Vector3D>() {
-                center + new Vector3D(-x / 2.0, -y / 2.0, center.Z),
-                center + new Vector3D(x / 2.0, -y / 2.0, center.Z),
-                center + new Vector3D(x / 2.0, -y / 2.0 + flangeThickness, center.Z),
-                center + new Vector3D(webThickness / 2.0, -y / 2.0 + flangeThickness, center.Z),
-                center + new Vector3D(webThickness / 2.0, y / 2.0 - flangeThickness, center.Z),
-                center + new Vector3D(x / 2.0, y / 2.0 - flangeThickness, center.Z),
-                center + new Vector3D(x / 2.0, y / 2.0, center.Z),
-                center + new Vector3D(-x / 2.0, y / 2.0, center.Z),
-                center + new Vector3D(-x / 2.0, y / 2.0 - flangeThickness, center.Z),
-                center + new Vector3D(-webThickness / 2.0, y / 2.0 - flangeThickness, center.Z),
-                center + new Vector3D(-webThickness / 2.0, -y / 2.0 + flangeThickness, center.Z),
-                center + new Vector3D(-x / 2.0, -y / 2.0 + flangeThickness, center.Z),
+                center + new Vector3D(-x / 2.0, -y / 2.0, 0),
+                center + new Vector3D(x / 2.0, -y / 2.0, 0),
+                center + new Vector3D(x / 2.0, -y / 2.0 + flangeThickness, 0),
+                center + new Vector3D(webThickness / 2.0, -y / 2.0 + flangeThickness, 0),
+                center + new Vector3D(webThickness / 2.0, y / 2.0 - flangeThickness, 0),
+                center + new Vector3D(x / 2.0, y / 2.0 - flangeThickness, 0),
+                center + new Vector3D(x / 2.0, y / 2.0, 0),
+                center + new Vector3D(-x / 2.0, y / 2.0, 0),
+                center + new Vector3D(-x / 2.0, y / 2.0 - flangeThickness, 0),
+                center + new Vector3D(-webThickness / 2.0, y / 2.0 - flangeThickness, 0),
+                center + new Vector3D(-webThickness / 2.0, -y / 2.0 + flangeThickness, 0),
+                center + new Vector3D(-x / 2.0, -y / 2.0 + flangeThickness, 0),
             };
         }
 
@@ -374,10 +373,10 @@ namespace Landeno.MathTypes
                 "topXDim muss > 0 sein");
 
             return new List<Vector3D>() {
-                center + new Vector3D(-bottomXDim / 2.0, -yDim / 2.0, center.Z),
-                center + new Vector3D(bottomXDim / 2.0, -yDim / 2.0, center.Z),
-                center + new Vector3D(-bottomXDim / 2.0 + topXOffset + topXDim, yDim / 2.0, center.Z),
-                center + new Vector3D(-bottomXDim / 2.0 + topXOffset, yDim / 2.0, center.Z)
+                center + new Vector3D(-bottomXDim / 2.0, -yDim / 2.0, 0),
+                center + new Vector3D(bottomXDim / 2.0, -yDim / 2.0, 0),
+                center + new Vector3D(-bottomXDim / 2.0 + topXOffset + topXDim, yDim / 2.0, 0),
+                center + new Vector3D(-bottomXDim / 2.0 + topXOffset, yDim / 2.0, 0)
             };
         }
     }

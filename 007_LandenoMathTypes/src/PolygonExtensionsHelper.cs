@@ -193,6 +193,8 @@ namespace Landeno.MathTypes
                 return MathFunctions.ApproxZero((end.X - start.X) * (curr.Y - start.Y) - (curr.X - start.X) * (end.Y - start.Y));
             }
 
+            bool TurnsLeft(Vector2D start, Vector2D end, Vector2D curr) => !DirectionChanged(start, end, curr) && (end.X - start.X) * (curr.Y - start.Y) - (curr.X - start.X) * (end.Y - start.Y) > 0;
+
             var firstIndex = 0;
 
             var x = points.First().X;
@@ -256,9 +258,9 @@ namespace Landeno.MathTypes
                     continue;
                 }
 
-                // Pops the last hull point while it does not stay collinear with its predecessor
-                // and curr. The chain keeps at least two points.
-                while ((convexHullIdx = resPoints.Count) >= 2 && !DirectionChanged(resPoints[convexHullIdx - 2], resPoints[convexHullIdx - 1], curr))
+                // Pops the last hull point while the turn from its predecessor to curr is not
+                // counter-clockwise. The chain keeps at least two points.
+                while ((convexHullIdx = resPoints.Count) >= 2 && !TurnsLeft(resPoints[convexHullIdx - 2], resPoints[convexHullIdx - 1], curr))
                 {
                     resPoints.RemoveAt(convexHullIdx - 1);
                 }
@@ -287,7 +289,7 @@ namespace Landeno.MathTypes
 
                 // oldCount keeps the backward pass from popping points that belong to the forward
                 // chain.
-                while ((convexHullIdx = resPoints.Count) > oldCount && !DirectionChanged(resPoints[convexHullIdx - 2], resPoints[convexHullIdx - 1], curr))
+                while ((convexHullIdx = resPoints.Count) > oldCount && !TurnsLeft(resPoints[convexHullIdx - 2], resPoints[convexHullIdx - 1], curr))
                 {
                     resPoints.RemoveAt(convexHullIdx - 1);
                 }
