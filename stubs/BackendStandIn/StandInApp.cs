@@ -12,6 +12,7 @@ public static class StandInApp
         var builder = WebApplication.CreateBuilder();
         builder.WebHost.UseUrls($"http://127.0.0.1:{port}");
         var app = builder.Build();
+        app.MapCollector();
         return app;
     }
 }

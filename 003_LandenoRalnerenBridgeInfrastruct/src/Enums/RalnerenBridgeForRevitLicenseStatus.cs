@@ -5,6 +5,6 @@ namespace Landeno.RalnerenBridge.Infrastructure.Tracking.Enums;
 /// </summary>
 public enum RalnerenBridgeForRevitLicenseStatus
 {
-    Pay,
+    Licensed,
     Trial
 }

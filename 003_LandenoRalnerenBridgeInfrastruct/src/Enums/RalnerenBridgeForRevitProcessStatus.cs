@@ -5,7 +5,7 @@ namespace Landeno.RalnerenBridge.Infrastructure.Tracking.Enums;
 /// </summary>
 public enum RalnerenBridgeForRevitProcessStatus
 {
-    Success,
-    Canceled,
-    Failed
+    Completed,
+    Cancelled,
+    Faulted
 }

@@ -313,8 +313,14 @@ public abstract class Tracker : ITracker, IDisposable
             // timeout.
             _persistentFileBlobProvider = new FileBlobProvider(storageDirectory.FullName, 52428800L, 120000, 172800000L, 60000);
             // Resends messages stored by earlier runs in the background without blocking
-            // construction.
-            _ = Task.Run(SendPersistedMessagesAsync);
+            // construction. It holds the consumer lock until done, so a message this instance
+            // stores meanwhile is not taken for an earlier one and sent twice.
+            _consuming.Wait();
+            _ = Task.Run(async () =>
+            {
+                try { await SendPersistedMessagesAsync().ConfigureAwait(false); }
+                finally { _consuming.Release(); }
+            });
         }
         catch (Exception e)
         {
