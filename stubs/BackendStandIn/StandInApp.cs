@@ -13,6 +13,7 @@ public static class StandInApp
         builder.WebHost.UseUrls($"http://127.0.0.1:{port}");
         var app = builder.Build();
         app.MapCollector();
+        app.MapBackend();
         return app;
     }
 }

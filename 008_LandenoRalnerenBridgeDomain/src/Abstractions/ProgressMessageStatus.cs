@@ -1,0 +1,11 @@
+namespace Landeno.RalnerenBridge.Domain.Abstractions;
+
+public enum ProgressMessageStatus
+{
+    Initialization,
+    Step,
+    Success,
+    Error,
+    Warning,
+    Skipped
+}
