@@ -4,7 +4,8 @@ namespace Landeno.RalnerenBridge.Application.Gui
     public sealed partial class App : System.Windows.Application
     {
         /// <summary>
-        /// Startup runs through StartupUri in App.xaml, which opens MainWindow.
+        /// Built as a Page in this library: Revit starts the add-in through GuiLauncher, which opens
+        /// MainWindow; StartupUri only applies where App runs as an application.
         /// </summary>
         public App()
         {

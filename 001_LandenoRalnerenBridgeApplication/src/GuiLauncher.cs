@@ -42,11 +42,12 @@ public class GuiLauncher : IExternalCommand, IExternalCommandAvailability
     }
 
     /// <summary>
-    /// Hidden for family documents; the window only works on project models.
+    /// Hidden for family documents and when no document is open; the window only works on project
+    /// models.
     /// </summary>
     public bool IsCommandAvailable(UIApplication applicationData, CategorySet selectedCategories)
     {
         ArgumentNullException.ThrowIfNull(applicationData);
-        return !applicationData.ActiveUIDocument.Document.IsFamilyDocument;
+        return applicationData.ActiveUIDocument?.Document.IsFamilyDocument == false;
     }
 }

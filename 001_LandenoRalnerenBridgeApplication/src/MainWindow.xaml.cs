@@ -41,13 +41,15 @@ public partial class MainWindow
 
         // Only set when command data is present; formatted as "version.subversion.build, name".
         _revitVersion = $"{data.Application.Application.VersionNumber}.{data.Application.Application.SubVersionNumber}.{data.Application.Application.VersionBuild}, {data.Application.Application.VersionName}";
+        // The startup gate ran in the constructor, before the command data was known.
+        _host.Services.GetRequiredService<RalnerenBridgeForRevitTrackingModelV1>().RevitVersion = _revitVersion;
 
         logger.MethodFinished(nameof(UpdateShellViewModelProperties));
     }
 
     /// <summary>
     /// Runs before UpdateShellViewModelProperties, so _revitVersion is still null when
-    /// WithRevitVersion reads it below.
+    /// WithRevitVersion reads it below; UpdateShellViewModelProperties hands it to tracking.
     /// </summary>
     public MainWindow()
     {

@@ -56,8 +56,7 @@ public class ImportViewModel : ProgressViewModelBase
 
         try
         {
-            ProgressSteps = progressSteps;
-            ProgressValue = 0;
+            SetProgressSteps(progressSteps);
 
             _tracking.ImportStartedAt = startedOn;
             new ImportService(_loggerFactory, _tracking).Import(

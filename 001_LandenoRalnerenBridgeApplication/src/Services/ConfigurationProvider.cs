@@ -1,5 +1,4 @@
 using Landeno.RalnerenBridge.Application.ViewModels;
-using Landeno.RalnerenBridge.Domain.Abstractions.Ifc.Airside.Domain;
 using Landeno.RalnerenBridge.Infrastructure.Abstractions;
 using Landeno.RalnerenBridge.Infrastructure.Tracking.Services;
 using Microsoft.Extensions.Logging;

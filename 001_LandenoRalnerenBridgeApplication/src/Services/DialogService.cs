@@ -63,11 +63,12 @@ public sealed class DialogService : IDialogService
     }
 
     /// <summary>
-    /// Returns immediately; the progress window runs on its own thread so it keeps updating while
-    /// the calling thread does the import.
+    /// Returns once the window listens for progress, so no early tick is missed; the progress
+    /// window runs on its own thread so it keeps updating while the calling thread does the import.
     /// </summary>
     public void ShowImportProgress(int progressSteps, CancellationTokenSource cts)
     {
+        var listening = new ManualResetEventSlim();
         Thread thread = new Thread(() =>
         {
             try
@@ -75,6 +76,7 @@ public sealed class DialogService : IDialogService
                 // The cast requires the registered IProgress<ProgressEvent> to be an
                 // ImportProgress, otherwise it throws and is only logged.
                 ProgressWindow progressWindow = new ProgressWindow(new ProgressWindowViewModel(), (ImportProgress)_progress, progressSteps, cts);
+                listening.Set();
                 progressWindow.Show();
                 // Runs a message loop for this thread; without it the window would not respond or
                 // repaint.
@@ -84,6 +86,10 @@ public sealed class DialogService : IDialogService
             {
                 _logger.UnhandledException(ex);
             }
+            finally
+            {
+                listening.Set();
+            }
         });
 
         // WPF windows must be created on an STA thread.
@@ -91,5 +97,6 @@ public sealed class DialogService : IDialogService
         // Background so the thread cannot keep the process alive once the host app exits.
         thread.IsBackground = true;
         thread.Start();
+        listening.Wait();
     }
 }

@@ -2,7 +2,6 @@ using System.Windows;
 using Landeno.RalnerenBridge.Application.Gui.Views.Windows;
 using Landeno.RalnerenBridge.Application.Resources.Resources;
 using Landeno.RalnerenBridge.Application.ViewModels;
-using Landeno.RalnerenBridge.Domain.Abstractions.Ifc.Airside.Domain.Extensions;
 using Landeno.RalnerenBridge.Infrastructure.Abstractions.Authentication;
 using Landeno.RalnerenBridge.Infrastructure.Implementations.Proxy;
 using Landeno.RalnerenBridge.Infrastructure.Tracking;

@@ -10,9 +10,9 @@ using Landeno.RalnerenBridge.Infrastructure.Tracking;
 using Landeno.RalnerenBridge.Infrastructure.Tracking.Enums;
 using Landeno.RalnerenBridge.Infrastructure.Tracking.Services;
 using Microsoft.Extensions.Logging;
-using Resources = Landeno.RalnerenBridge.Application.Resources.Resources;
 
 namespace Landeno.RalnerenBridge.Application.Gui.Services;
+using Resources = Landeno.RalnerenBridge.Application.Resources.Resources;
 
 internal static class StartupServices
 {
@@ -34,7 +34,7 @@ internal static class StartupServices
         if (remainingDays < 0) return false;
 
         // Show restart banner if remainingDays are between 0 and 5 (inclusive)
-        if (remainingDays is >= 0 and <= 5) restartRalnerenViewModel.UpdateProperties(remainingDays: remainingDays, missingUserIdentifierExists: true);
+        if (remainingDays is >= 0 and <= 5) restartRalnerenViewModel.UpdateProperties(daysUntilExpiration: remainingDays, isRestartNecessary: true);
         return true;
     }
 

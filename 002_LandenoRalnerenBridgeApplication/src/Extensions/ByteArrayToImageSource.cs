@@ -6,7 +6,7 @@ namespace Landeno.RalnerenBridge.Application.ViewModels.Extensions;
 
 public static class ByteArrayToImageSource
 {
-    public static ImageSource Convert(byte[] imageData)
+    public static ImageSource Convert(this byte[] imageData)
     {
         // OnLoad reads the whole image during EndInit, so disposing the stream on return is safe.
         var bitmapImage = new BitmapImage();

@@ -13,7 +13,7 @@ public class LuminairePlacedTextToEnumConverter : IValueConverter
     /// </summary>
     private readonly Dictionary<string, ImportTypeReferencePlane> _map = new()
     {
-        { Translations.ImportTypeWorkPlaneBased, ImportTypeReferencePlane.WorkPlaneBased },
+        { Translations.ImportTypeWorkPlaneBased, ImportTypeReferencePlane.ReferencePlane },
         { Translations.ImportTypeFreePlaced, ImportTypeReferencePlane.FreePlaced }
     };
 
