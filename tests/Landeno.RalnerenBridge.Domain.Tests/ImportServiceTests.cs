@@ -14,7 +14,9 @@ namespace Landeno.RalnerenBridge.Domain.Tests;
 /// <summary>
 /// office.ifc (millimetres): building A, turned by 90 degrees, with a ground floor (Office 101:
 /// L1, L2, L4; Office 102: L3) and a first floor at 3500 (Meeting 201: L5), all at 2600 above
-/// their floor; L1-L3 are of type Downlight DL-200, L4 and L5 of type Linear LN-1200.
+/// their floor; L1-L3 are of type Downlight DL-200, L4 and L5 of type Linear LN-1200. The luminaires
+/// are IfcFlowTerminals typed by IfcLightFixtureTypes, as IFC2x3 writes them; the air terminal A1 in
+/// Meeting 201 is not a luminaire.
 /// </summary>
 public class ImportServiceTests
 {
@@ -78,6 +80,9 @@ public class ImportServiceTests
         Assert.Equal(["Downlight DL-200", "Downlight DL-200", "Downlight DL-200", "Linear LN-1200", "Linear LN-1200"],
             new[] { "L1", "L2", "L3", "L4", "L5" }.Select(n => Luminaire(n)!.Symbol.Name));
         Assert.Equal(1200 / MmPerFoot, Luminaire("L4")!.Symbol.LookupParameter("Length").AsDouble(), 9);
+        // A false value is written too: the new type's parameter had none.
+        var dimmable = Luminaire("L4")!.Symbol.LookupParameter("Dimmable");
+        Assert.Equal((true, 0), (dimmable.HasValue, dimmable.AsInteger()));
         // Turned building: its local (2000, 3000) lies at world (10000 - 3000, 5000 + 2000).
         AssertAt(Luminaire("L1")!, 7000, 7000, 2600);
         AssertAt(Luminaire("L5")!, 7000, 8000, 6100);
@@ -96,7 +101,7 @@ public class ImportServiceTests
     {
         LoadLuminaireFamily();
         Import(File(), true, new ImportStatistics());
-        var changed = File(t => Regex.Replace(t, "#140=IFCLIGHTFIXTURE[^;]*;", "")
+        var changed = File(t => Regex.Replace(t, "#140=IFCFLOWTERMINAL[^;]*;", "")
             .Replace("((2000.,3000.,2600.))", "((2500.,3000.,2600.))")
             .Replace("(#100,#110,#120),#200", "(#100,#110),#200")
             .Replace("(#130,#140),#220", "(#120,#130),#220")

@@ -34,7 +34,6 @@ internal sealed record IfcNode(string GlobalId, string Name, IfcSpatialType Spat
 /// </summary>
 internal sealed class IfcFileReader
 {
-    private const string LightFixture = "IFCLIGHTFIXTURE";
     private const string GlobalIdDigits = "0123456789ABCDEFGHIJKLMNOPQRSTUVWXYZabcdefghijklmnopqrstuvwxyz_$";
 
     private static readonly Dictionary<string, IfcSpatialType> SpatialTypes = new()
@@ -126,8 +125,8 @@ internal sealed class IfcFileReader
 
     private IfcNode Node(StepEntity entity, IfcStorey? storey)
     {
-        if (entity.Type == LightFixture)
-            return new IfcNode(entity.Text(0)!, Name(entity), IfcSpatialType.LuminaireWaypoint, Luminaire(entity, storey));
+        if (LightFixtureType(entity) is { } type)
+            return new IfcNode(entity.Text(0)!, Name(entity), IfcSpatialType.LuminaireWaypoint, Luminaire(entity, type, storey));
 
         var spatialType = SpatialTypes[entity.Type];
         if (spatialType == IfcSpatialType.Level)
@@ -136,7 +135,7 @@ internal sealed class IfcFileReader
         var node = new IfcNode(entity.Text(0)!, Name(entity), spatialType);
         node.Children.AddRange(_children[entity.Id].Select(r => _step[r])
             .OfType<StepEntity>()
-            .Where(e => e.Type == LightFixture || SpatialTypes.ContainsKey(e.Type))
+            .Where(e => LightFixtureType(e) is not null || SpatialTypes.ContainsKey(e.Type))
             .Select(e => Node(e, storey)));
         return node;
     }
@@ -155,20 +154,23 @@ internal sealed class IfcFileReader
         return node;
     }
 
-    private IfcLuminaire Luminaire(StepEntity fixture, IfcStorey? storey)
+    /// <summary>
+    /// IFC2x3 has no IfcLightFixture: a luminaire is an IfcFlowTerminal typed by an IfcLightFixtureType.
+    /// </summary>
+    private StepEntity? LightFixtureType(StepEntity entity) =>
+        entity.Type == "IFCFLOWTERMINAL" && _step[_typeOf.GetValueOrDefault(entity.Id)] is { Type: "IFCLIGHTFIXTURETYPE" } type
+            ? type
+            : null;
+
+    private IfcLuminaire Luminaire(StepEntity fixture, StepEntity type, IfcStorey? storey)
     {
         var placement = Placement(fixture.Ref(5));
-        return new IfcLuminaire(fixture.Text(0)!, Name(fixture), LuminaireType(fixture), placement.Origin * _feetPerUnit,
+        return new IfcLuminaire(fixture.Text(0)!, Name(fixture), LuminaireType(type), placement.Origin * _feetPerUnit,
             placement.XAxis, storey);
     }
 
-    /// <summary>
-    /// A fixture without a type gets one named after its ObjectType, without TM-32 data.
-    /// </summary>
-    private IfcLuminaireType LuminaireType(StepEntity fixture)
+    private IfcLuminaireType LuminaireType(StepEntity type)
     {
-        if (_step[_typeOf.GetValueOrDefault(fixture.Id)] is not { } type)
-            return new IfcLuminaireType(fixture.Text(4) ?? "Luminaire", new Tm32Parameter());
         if (!_types.TryGetValue(type.Id, out var luminaireType))
             _types[type.Id] = luminaireType = new IfcLuminaireType(Name(type), Tm32(type.Refs(5)));
         return luminaireType;

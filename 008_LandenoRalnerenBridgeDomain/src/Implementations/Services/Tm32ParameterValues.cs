@@ -11,7 +11,8 @@ namespace Landeno.RalnerenBridge.Domain.Implementations.Services;
 internal static class Tm32ParameterValues
 {
     /// <summary>
-    /// Returns whether a given value differs from the type's parameter and, with write, sets it.
+    /// Returns whether a given value differs from the type's parameter (one without a value always
+    /// differs) and, with write, sets it.
     /// Values the family has no parameter for are added to missing.
     /// </summary>
     public static bool Apply(Element type, Tm32Parameter values, bool write, List<string>? missing = null)
@@ -26,7 +27,7 @@ internal static class Tm32ParameterValues
                 missing?.Add(property.Name);
                 continue;
             }
-            var same = parameter.StorageType switch
+            var same = parameter.HasValue && parameter.StorageType switch
             {
                 StorageType.Double => Math.Abs(parameter.AsDouble() - Convert.ToDouble(value, CultureInfo.InvariantCulture)) < 1e-9,
                 StorageType.Integer => parameter.AsInteger() == Convert.ToInt32(value, CultureInfo.InvariantCulture),
