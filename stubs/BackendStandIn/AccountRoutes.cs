@@ -1,10 +1,15 @@
 // Stands in for the backend's account service (v1 and v2 Account routes of the 005 client): a plain
 // in-memory sign-in. Accounts are made by v2 sign-up and log in (v1 or v2) with their password;
-// tokens are opaque random strings, valid until logout or renewal. v1 takes the token in the query
-// (UserInfo in the path), v2 in the DosUserAuthToken header; an unknown token gets 401.
+// tokens are valid until logout, renewal or exchange. v2 tokens are opaque random strings; a v1
+// sign-in gives a JWT of typ Refresh naming the account, as the client tells v1 tokens apart (signed
+// with the stand-in's own key; nothing checks it), and WrappedToken exchanges it for a v2 token. v1
+// takes the token in the query (UserInfo in the path), v2 in the DosUserAuthToken header; an unknown
+// token gets 401.
 using System.Collections.Concurrent;
 using System.Security.Cryptography;
 using Microsoft.AspNetCore.Mvc;
+using Microsoft.IdentityModel.JsonWebTokens;
+using Microsoft.IdentityModel.Tokens;
 using WelnoFen.Data.Domain.Modules.Account;
 using SignInResult = WelnoFen.Data.Domain.Modules.Account.SignInResult;
 using static BackendStandIn.BackendRoutes;
@@ -20,6 +25,8 @@ internal sealed class Accounts
 
     private readonly ConcurrentDictionary<string, Account> _byEmail = new(StringComparer.OrdinalIgnoreCase);
     private readonly ConcurrentDictionary<string, Account> _byToken = new(StringComparer.Ordinal);
+    private readonly SigningCredentials _v1Signing =
+        new(new SymmetricSecurityKey(RandomNumberGenerator.GetBytes(32)), SecurityAlgorithms.HmacSha256);
 
     public bool TryAdd(SignUp signUp) => _byEmail.TryAdd(signUp.Email, new Account(signUp.Password, new UserInfo
     {
@@ -36,9 +43,15 @@ internal sealed class Accounts
 
     public Account? ByToken(string? token) => token is not null && _byToken.TryGetValue(token, out var account) ? account : null;
 
-    public string Issue(Account account)
+    public string Issue(Account account, bool v1 = false)
     {
         var token = Convert.ToHexString(RandomNumberGenerator.GetBytes(24));
+        if (v1)
+            token = new JsonWebTokenHandler().CreateToken(new SecurityTokenDescriptor
+            {
+                Claims = new Dictionary<string, object> { ["typ"] = "Refresh", ["sub"] = account.Info.Email, ["jti"] = token },
+                SigningCredentials = _v1Signing,
+            });
         _byToken[token] = account;
         return token;
     }
@@ -54,14 +67,14 @@ internal static class AccountRoutes
 
     public static void MapAccounts(this WebApplication app, Accounts accounts)
     {
-        async Task<IResult> Login(HttpRequest request)
+        async Task<IResult> Login(HttpRequest request, bool v1)
         {
             var signIn = await ReadAsync<SignIn>(request);
             var account = accounts.ByEmail(signIn?.Email);
             // 400 is what the client reads as invalid credentials.
             return account is null || account.Password != signIn!.Password
                 ? Fail(400, "Unknown e-mail address or wrong password.")
-                : Json(new SignInResult(accounts.Issue(account), account.Info));
+                : Json(new SignInResult(accounts.Issue(account, v1), account.Info));
         }
 
         IResult Logout(string? token) => accounts.Revoke(token) ? Results.NoContent() : Fail(401, Accounts.UnknownToken);
@@ -84,7 +97,7 @@ internal static class AccountRoutes
         });
 
         foreach (var version in new[] { "v1", "v2" })
-            app.MapPost($"/{version}/Account/PostLogin", Login);
+            app.MapPost($"/{version}/Account/PostLogin", (HttpRequest request) => Login(request, version == "v1"));
 
         app.MapPost("/v1/Account/PostLogout", (string? token) => Logout(token));
         app.MapGet("/v1/Account/UserInfo/{token}", (string token) => WithAccount(token, account => Json(account.Info)));

@@ -1,3 +1,4 @@
+using System.Globalization;
 using WelnoFen.Client.Abstract.Exceptions;
 using WelnoFen.Client.Abstract.v1.Modules.BrandMotivation;
 using WelnoFen.Client.Abstract.v1.Modules.Followers;
@@ -37,7 +38,7 @@ public class ClientJobTests(BackendFixture backend) : IClassFixture<BackendFixtu
     }
 
     [Fact]
-    public async Task AccountV1_LogsInReadsUserAndImageAndLogsOut()
+    public async Task AccountV1_LogsInReadsUserAndImageLogsOutAndExchangesItsToken()
     {
         using var client = backend.Client();
         var email = await BackendFixture.NewAccountAsync(client);
@@ -51,6 +52,11 @@ public class ClientJobTests(BackendFixture backend) : IClassFixture<BackendFixtu
         Assert.EndsWith($"/Homepage?token={token}", await account.GetPortalUrlWithToken(PortalTarget.Homepage, token));
         Assert.Equal(SignInStatus.LoggedOut, await account.LogoutAsync(token));
         Assert.False(await account.IsTokenValidAsync(token));
+
+        var v1Token = (await account.LoginAsync(new SignIn(email, BackendFixture.Password))).Token!;
+        var v2Token = await client.Account.ExchangeV1TokenAsync(v1Token, "install-1");
+        Assert.NotEqual(v1Token, v2Token);
+        Assert.Equal(email, (await client.Account.GetUserInfoAsync(v2Token)).Email);
     }
 
     [Fact]
@@ -59,7 +65,8 @@ public class ClientJobTests(BackendFixture backend) : IClassFixture<BackendFixtu
         using var client = backend.Client();
 
         Assert.False(await client.Service.IsInServiceMode());
-        Assert.NotNull(await client.Geolocation.GetCountryAsync());
+        var country = await client.Geolocation.GetCountryAsync();
+        Assert.Equal((RegionInfo.CurrentRegion.TwoLetterISORegionName, RegionInfo.CurrentRegion.EnglishName), (country.IsoCode, country.Name));
     }
 
     [Fact]
