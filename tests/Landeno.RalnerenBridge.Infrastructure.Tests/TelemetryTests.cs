@@ -8,6 +8,7 @@ using Microsoft.Extensions.Diagnostics.HealthChecks;
 using Microsoft.Extensions.Hosting;
 using Microsoft.Extensions.Logging;
 using Microsoft.Extensions.Logging.Abstractions;
+using OpenTelemetry.Resources;
 
 namespace Landeno.RalnerenBridge.Infrastructure.Tests;
 
@@ -82,6 +83,25 @@ public class TelemetryTests(CollectorFixture collector) : IClassFixture<Collecto
         }
 
         Assert.True(await collector.ReceivedAsync("logs", $"\"RevitVersion\":\"{marker}\"", "\"StartedAt\""));
+    }
+
+    [Fact]
+    public async Task Without_a_version_the_resource_and_the_tracking_model_are_still_built_and_sent()
+    {
+        var marker = Guid.NewGuid().ToString("N");
+        var configuration = collector.Configuration();
+        configuration.Version = null;
+
+        var resource = ResourceBuilder.CreateDefault().Configure(configuration).Build();
+        Assert.Contains(resource.Attributes, attribute => attribute.Key == "service.version" && "".Equals(attribute.Value));
+        using (var tracking = Tracker(configuration))
+        {
+            tracking.RevitVersion = marker;
+            tracking.TryTrack();
+            Assert.True(await tracking.TrySend());
+        }
+
+        Assert.True(await collector.ReceivedAsync("logs", marker));
     }
 
     [Fact]

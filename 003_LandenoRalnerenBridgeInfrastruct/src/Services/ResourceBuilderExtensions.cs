@@ -14,13 +14,13 @@ public static class ResourceBuilderExtensions
         DatahubTelemetryConfiguration configuration,
         [CallerMemberName] string memberName = "")
     {
-        // service.version may be null here, whereas AddService gets "" in its place.
+        // Attribute values may not be null, so a missing version is sent as "", as AddService gets it.
         var attributes = new List<KeyValuePair<string, object>>
         {
             new("service.instance.id", configuration.ServiceInstanceId),
             new("session.id", configuration.SessionId),
             new("deployment.environment", configuration.DeploymentEnvironment.ToString().ToLowerInvariant()),
-            new("service.version", configuration.Version)
+            new("service.version", configuration.Version ?? "")
         };
         // When ServiceInstanceId is given it is used as the service.instance.id; autoGenerate only
         // applies if it is absent.

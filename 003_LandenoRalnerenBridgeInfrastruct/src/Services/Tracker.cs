@@ -131,7 +131,11 @@ public abstract class Tracker : ITracker, IDisposable
                     {
                         // only overwrite current blob if its successfully deleted to avoid duplicated messages
                         if (_currentBlob != null && !_currentBlob.TryDelete())
+                        {
+                            // The new blob goes too, so it is not left behind and resent later.
+                            blob.TryDelete();
                             continue;
+                        }
 
                         _currentBlob = blob;
                     }
@@ -250,7 +254,7 @@ public abstract class Tracker : ITracker, IDisposable
                         new KeyValuePair<string, object>("service.instance.id", configuration.ServiceInstanceId!),
                         new KeyValuePair<string, object>("session.id", configuration.SessionId!),
                         new KeyValuePair<string, object>("deployment.environment", configuration.DeploymentEnvironment.ToString().ToLowerInvariant()),
-                        new KeyValuePair<string, object>("service.version", configuration.Version!)
+                        new KeyValuePair<string, object>("service.version", configuration.Version ?? "")
                     };
 
                     var resourceBuilder = ResourceBuilder.CreateDefault();
@@ -325,6 +329,8 @@ public abstract class Tracker : ITracker, IDisposable
         catch (Exception e)
         {
             _logger.LogDebug("{DateTime}: Unhandled exception: {Exception}", DateTime.Now, e);
+            // Without a blob provider nothing can be persisted.
+            UseFilePersistence = _persistentFileBlobProvider != null;
         }
     }
 
