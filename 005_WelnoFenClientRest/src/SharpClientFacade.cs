@@ -228,9 +228,11 @@ public sealed class SharpClientFacade : IDisposable
         }
 
         // Set before the timer is stopped so a tick already running leaves its disposal loop
-        // early.
+        // early; the wait lets such a tick release its lock before the locks are disposed.
         _disposed = true;
-        _timer.Dispose();
+        using var timerDisposed = new ManualResetEvent(false);
+        if (_timer.Dispose(timerDisposed))
+            timerDisposed.WaitOne();
         _client?.Dispose();
         ClearAndDisposeExpiredClients();
         _clearExpiredClientLock.Dispose();
