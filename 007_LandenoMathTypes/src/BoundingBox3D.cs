@@ -71,7 +71,7 @@ namespace Landeno.MathTypes
                 /// Initializes a new instance of the <see cref="BoundingBox3D"/> class.
                 /// </summary>
                 /// <param name="corners">A list of corners.</param>
-                public BoundingBox3D(IEnumerable<Vector3D> corners)
+                public BoundingBox3D(IEnumerable<Vector3D> corners) : this()
                 {
                         SetCorners(corners);
                 }

@@ -75,6 +75,8 @@ namespace Landeno.MathTypes
         {
             var thisEnum = list.GetEnumerator();
             var otherEnum = other.GetEnumerator();
+            using var thisDisposable = thisEnum as IDisposable;
+            using var otherDisposable = otherEnum as IDisposable;
             while (thisEnum.MoveNext())
             {
                 if (!otherEnum.MoveNext())
@@ -479,7 +481,7 @@ namespace Landeno.MathTypes
         /// </summary>
         public static void ForEachInLoop3<T>(this IEnumerable<T> enumerable, Action<T, T, T> func)
         {
-            var enumerator = enumerable.GetEnumerator();
+            using var enumerator = enumerable.GetEnumerator();
             if (enumerator.MoveNext())
             {
                 var first = enumerator.Current;
@@ -516,7 +518,7 @@ namespace Landeno.MathTypes
         /// </summary>
         public static Tuple<T, T, T> FirstOrDefaultInLoop3<T>(this IEnumerable<T> enumerable, Func<T, T, T, bool> pred)
         {
-            var enumerator = enumerable.GetEnumerator();
+            using var enumerator = enumerable.GetEnumerator();
             if (enumerator.MoveNext())
             {
                 var first = enumerator.Current;

@@ -48,9 +48,8 @@ namespace Landeno.MathTypes
             IEnumerable<IEnumerable<T>>? innerLoops)
         {
             OuterLoop.AddRange(outerLoop);
-            // Each cut-out is copied into its own list. A null innerLoops throws here despite the
-            // nullable annotation.
-            InnerLoops.AddRange(innerLoops.Select(loop => loop.ToList()));
+            // Each cut-out is copied into its own list; a null innerLoops gives none.
+            InnerLoops.AddRange(innerLoops?.Select(loop => loop.ToList()) ?? []);
             Wrapper = new LoopWrapper(
                 () => OuterLoop,
                 () => InnerLoops);

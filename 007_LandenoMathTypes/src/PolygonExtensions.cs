@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.IO;
 using System.Linq;
 using System.Text;
@@ -1309,12 +1310,9 @@ namespace Landeno.MathTypes
 
             foreach (var point in points)
             {
-                // Coordinates are appended without any separator and with the current culture's
-                // number format. Different point lists can therefore build the same string, e.g.
-                // (1, 23) and (12, 3) both give "123". The same points can also give a different
-                // identifier under another culture.
-                builder.Append(point.X);
-                builder.Append(point.Y);
+                // Each coordinate ends with a separator and is written in the invariant culture, so
+                // (1, 23) and (12, 3) differ and the identifier is the same on every machine.
+                builder.Append(CultureInfo.InvariantCulture, $"{point.X};{point.Y};");
             }
 
             var retVal = CreateMd5(builder.ToString());
@@ -1337,9 +1335,7 @@ namespace Landeno.MathTypes
 
             foreach (var point in points)
             {
-                builder.Append(point.X);
-                builder.Append(point.Y);
-                builder.Append(point.Z);
+                builder.Append(CultureInfo.InvariantCulture, $"{point.X};{point.Y};{point.Z};");
             }
 
             var retVal = CreateMd5(builder.ToString());

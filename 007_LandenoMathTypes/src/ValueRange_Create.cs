@@ -99,9 +99,9 @@ namespace Landeno.MathTypes
 
                 if (attributes.Length == 1)
                 {
-                    if (conditionType.ToLower() == "min")
+                    if (conditionType.ToLowerInvariant() == "min")
                         valueRange = CreateMin(conditionValue);
-                    else if (conditionType.ToLower() == "max")
+                    else if (conditionType.ToLowerInvariant() == "max")
                         valueRange = CreateMax(conditionValue);
                     else
                         MathTypesModule.Fail(typeof(ValueRange), "conditionType ist unbekannt");
@@ -131,9 +131,9 @@ namespace Landeno.MathTypes
 
                     if (!double.IsNaN(factor))
                     {
-                        if (attributes[0].ToLower() == "minrange")
+                        if (attributes[0].ToLowerInvariant() == "minrange")
                             valueRange = CreateMinRange(conditionValue, factor);
-                        else if (attributes[0].ToLower() == "maxrange")
+                        else if (attributes[0].ToLowerInvariant() == "maxrange")
                             valueRange = CreateMaxRange(conditionValue, factor);
                         else
                             MathTypesModule.Fail(typeof(ValueRange), "ConditionType ist unbekannt");

@@ -28,12 +28,12 @@ namespace Landeno.MathTypes
         }
 
         /// <summary>
-        /// Returns the exact hash, so two vectors that are equal within Tolerance can hash
-        /// differently; hash-based collections may keep both.
+        /// Equality within Tolerance has no coordinate-based hash that keeps equal vectors
+        /// together, so every vector hashes alike, as in the coordinate-system comparer.
         /// </summary>
         public int GetHashCode(Vector2D obj)
         {
-            return obj.GetHashCode();
+            return 0;
         }
 
         public bool Equals(Vector3D x, Vector3D y)
@@ -44,7 +44,7 @@ namespace Landeno.MathTypes
 
         public int GetHashCode(Vector3D obj)
         {
-            return obj.GetHashCode();
+            return 0;
         }
     }
 
@@ -69,9 +69,8 @@ namespace Landeno.MathTypes
 
         public int GetHashCode(IEnumerable<Vector2D> obj)
         {
-            // XOR ignores position, so the same points in any order give the same hash; an empty
-            // sequence hashes to 0.
-            return obj.Aggregate(0, (current, vec) => current ^ (vec.GetHashCode() * 397));
+            // Sequences equal within the tolerance have the same count, whatever their coordinates.
+            return obj.Count();
         }
 
         public bool Equals(IEnumerable<Vector3D> x, IEnumerable<Vector3D> y)
@@ -81,7 +80,7 @@ namespace Landeno.MathTypes
 
         public int GetHashCode(IEnumerable<Vector3D> obj)
         {
-            return obj.Aggregate(0, (current, vec) => current ^ (vec.GetHashCode() * 397));
+            return obj.Count();
         }
     }
 }

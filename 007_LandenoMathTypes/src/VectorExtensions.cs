@@ -117,9 +117,9 @@ namespace Landeno.MathTypes
                 var x = radius * Math.Cos(startAngle + angleStepSide * i);
                 var y = radius * Math.Sin(startAngle + angleStepSide * i);
 
-                // The direction (-y, x, 0) is the counter-clockwise tangent in local coordinates
-                // and is passed to the ray without being transformed.
-                var ray = new Ray3D(transformer.LocalToWorld(new Vector3D(x, y, 0)), new Vector3D(-y, x, 0));
+                // The direction (-y, x, 0) is the counter-clockwise tangent in local coordinates;
+                // like the point, it is turned into world coordinates.
+                var ray = new Ray3D(transformer.LocalToWorld(new Vector3D(x, y, 0)), targetCoordSys.GetGlobalDir(new Vector3D(-y, x, 0)));
 
                 points.Add(ray);
             }
@@ -136,9 +136,8 @@ namespace Landeno.MathTypes
             var normNewVector = newVector;
             normNewVector.Normalize();
 
-            // Any angle above zero counts, so rounding noise in the dot product can already report
-            // a change.
-            return Math.Acos(Vector3D.DotProduct(normBaseVector, normNewVector)) > 0;
+            // Parallel unit vectors give a dot product of 1 up to rounding, which is no change.
+            return !MathFunctions.ApproxEquals(Vector3D.DotProduct(normBaseVector, normNewVector), 1);
         }
 
         public static Vector3D CalculatePartVector(this ICoordSys3D coordSys3D, double length, int number)

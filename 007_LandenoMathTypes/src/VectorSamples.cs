@@ -39,9 +39,9 @@ namespace Landeno.MathTypes
                 for (double j = 0; j < 1; j += dv)
                 {
                     // Stepping z evenly from 1 down to -1 with a matching azimuth gives equal area
-                    // per sample, which is the Archimedes cylinder projection; z = -1 itself is
-                    // never reached.
-                    var z = 1 - (2 * i);
+                    // per sample, which is the Archimedes cylinder projection; each z is the middle
+                    // of its band, so neither pole is sampled twenty times over.
+                    var z = 1 - (2 * (i + (du / 2)));
                     // Max(0, …) keeps rounding from making the square root argument negative.
                     var r = Math.Sqrt(Math.Max(0, 1 - (z * z)));
                     var theta = 2 * Math.PI * j;

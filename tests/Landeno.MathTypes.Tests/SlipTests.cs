@@ -1,3 +1,5 @@
+using System.Globalization;
+
 namespace Landeno.MathTypes.Tests;
 
 /// <summary>
@@ -58,5 +60,66 @@ public class SlipTests
         Assert.Equal(5, square.MinimumPointCount);
         Assert.Equal(5, copy.MinimumPointCount);
         Assert.False(copy.Valid);
+    }
+
+    [Fact]
+    public void Polygon_without_inner_loops_has_no_cut_outs()
+    {
+        Assert.Empty(new Polygon<Vector2D>(PolyLineFactory.CreateRectangle(Vector2D.Zero, 2, 2), null).InnerLoops);
+    }
+
+    [Fact]
+    public void CreateUniqueIdentifier_separates_coordinates_and_is_the_same_in_every_culture()
+    {
+        var points = new[] { new Vector2D(1.5, 23) };
+        var culture = CultureInfo.CurrentCulture;
+        CultureInfo.CurrentCulture = CultureInfo.InvariantCulture;
+        var invariant = points.CreateUniqueIdentifier();
+        CultureInfo.CurrentCulture = new CultureInfo("de-DE");
+        var german = points.CreateUniqueIdentifier();
+        CultureInfo.CurrentCulture = culture;
+
+        Assert.Equal(invariant, german);
+        Assert.NotEqual(new[] { new Vector2D(1, 23) }.CreateUniqueIdentifier(), new[] { new Vector2D(12, 3) }.CreateUniqueIdentifier());
+    }
+
+    [Fact]
+    public void Tolerance_comparers_keep_vectors_and_sequences_within_the_tolerance_together()
+    {
+        var comparer = new VectorEqualityComparer(1e-3);
+        var sequences = new VectorEnumerableEqualityComparer(1e-3);
+
+        Assert.Single(new HashSet<Vector2D>([new Vector2D(0.1, 0.2), new Vector2D(0.1 + 1e-6, 0.2)], comparer));
+        Assert.Single(new HashSet<Vector3D>([new Vector3D(0.1, 0.2, 0.3), new Vector3D(0.1, 0.2, 0.3 + 1e-6)], comparer));
+        Assert.Single(new HashSet<IEnumerable<Vector2D>>([new[] { new Vector2D(0.1, 0.2) }, new[] { new Vector2D(0.1 + 1e-6, 0.2) }], sequences));
+    }
+
+    [Fact]
+    public void CalculateArcPoints_turns_the_tangents_with_the_coordinate_system()
+    {
+        var turned = new CoordSys3D(Vector3D.Zero, Vector3D.YAxis, -Vector3D.XAxis, Vector3D.ZAxis);
+
+        var ray = VectorExtensions.CalculateArcPoints(1, 0, Math.PI, 2, turned).First();
+
+        Assert.True(Vector3D.ApproxEqual(Vector3D.YAxis, ray.Origin));
+        Assert.True(Vector3D.ApproxEqual(-Vector3D.XAxis, ray.Direction));
+    }
+
+    [Fact]
+    public void BoundingBox3D_from_no_corners_is_empty_and_extends_without_the_origin()
+    {
+        var box = new BoundingBox3D(Enumerable.Empty<Vector3D>());
+        Assert.True(box.IsEmpty);
+
+        box.Extend(new Vector3D(1, 2, 3));
+
+        Assert.Equal(new Vector3D(1, 2, 3), box.MinPoint);
+    }
+
+    [Fact]
+    public void HasOrientationChanged_is_false_for_parallel_vectors_of_other_lengths()
+    {
+        Assert.False(VectorExtensions.HasOrientationChanged(new Vector3D(1, 1, 0), new Vector3D(2, 2, 0)));
+        Assert.True(VectorExtensions.HasOrientationChanged(new Vector3D(1, 1, 0), new Vector3D(1, 2, 0)));
     }
 }
