@@ -26,7 +26,7 @@ public class GuiLauncher : IExternalCommand, IExternalCommandAvailability
     {
         // The constructor builds the host and runs startup checks; a failed check closes the
         // window and sets ErrorOccured, so the command must stop here.
-        var mw = new MainWindow();
+        var mw = new MainWindow(commandData);
 
         if (mw.ErrorOccured)
         {

@@ -39,21 +39,19 @@ public partial class MainWindow
             return;
         }
 
-        // Only set when command data is present; formatted as "version.subversion.build, name".
-        _revitVersion = $"{data.Application.Application.VersionNumber}.{data.Application.Application.SubVersionNumber}.{data.Application.Application.VersionBuild}, {data.Application.Application.VersionName}";
-        // The startup gate ran in the constructor, before the command data was known.
-        _host.Services.GetRequiredService<RalnerenBridgeForRevitTrackingModelV1>().RevitVersion = _revitVersion;
-
         logger.MethodFinished(nameof(UpdateShellViewModelProperties));
     }
 
     /// <summary>
-    /// Runs before UpdateShellViewModelProperties, so _revitVersion is still null when
-    /// WithRevitVersion reads it below; UpdateShellViewModelProperties hands it to tracking.
+    /// Runs before UpdateShellViewModelProperties, so the Revit version is read here from the
+    /// command data, for WithRevitVersion below.
     /// </summary>
-    public MainWindow()
+    public MainWindow(ExternalCommandData data)
     {
         Closing += OnClosing;
+        // Only set when command data is present; formatted as "version.subversion.build, name".
+        if (data is not null)
+            _revitVersion = $"{data.Application.Application.VersionNumber}.{data.Application.Application.SubVersionNumber}.{data.Application.Application.VersionBuild}, {data.Application.Application.VersionName}";
         
         // Every later service lookup depends on this host, so it must be built first.
         _host = HostConfiguration.ConfigureHost();
