@@ -99,7 +99,10 @@ public class ImportViewModel : ProgressViewModelBase
             _tracking.ImportFinishedAt = DateTime.UtcNow;
             _tracking.TryTrack();
 
-            InfoText = Translations.ImportComplete;
+            // Only a completed import says so; a cancelled or failed one shows the message its
+            // catch logged.
+            var completed = _tracking.ImportStatus == RalnerenBridgeForRevitProcessStatus.Completed;
+            InfoText = completed ? Translations.ImportComplete : LogEntries[^1].Text;
 
             // A zero step count becomes 1, and the summary below is then flagged indeterminate.
             if (progressSteps == 0)
@@ -115,7 +118,7 @@ public class ImportViewModel : ProgressViewModelBase
 
             ReportProgressEvent(new ProgressReport(
                 summary,
-                ProgressMessageStatus.Success,
+                completed ? ProgressMessageStatus.Success : ProgressMessageStatus.Warning,
                 indeterminate: progressSteps == 0));
         }
 

@@ -19,9 +19,9 @@ public static class StringExtensions
 
     private static Version ToVersion(this string infoVersion)
     {
-        // Handle null or whitespace
+        // Handle null or whitespace: 0.0.0.0, as new Version() would leave build and revision at -1
         if (string.IsNullOrWhiteSpace(infoVersion))
-            return new Version();
+            return new Version(0, 0, 0, 0);
 
         // Remove build metadata (+...)
         var core = infoVersion.Split('+')[0];
@@ -37,11 +37,11 @@ public static class StringExtensions
         // caught.
         var baseVersion = Version.Parse(parts[0]);
 
-        // Start default revision
+        // Start default revision; a missing build ("1.2") counts as 0
         baseVersion = new Version(
             baseVersion.Major,
             baseVersion.Minor,
-            baseVersion.Build,
+            Math.Max(baseVersion.Build, 0),
             int.MaxValue);
 
         if (parts.Length == 1)
