@@ -7,7 +7,7 @@
 using System.Collections.Concurrent;
 using System.Text.Json.Serialization;
 using WelnoFen.Client.Abstract.v1.Modules.SplashScreenAds;
-using WelnoFen.Data.Domain.Modules.SplashScrenAds;
+using WelnoFen.Data.Domain.Modules.SplashScreenAds;
 using static BackendStandIn.BackendRoutes;
 
 namespace BackendStandIn;

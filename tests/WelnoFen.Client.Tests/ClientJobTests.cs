@@ -9,7 +9,7 @@ using WelnoFen.Data.Domain.Modules.Account;
 using WelnoFen.Data.Domain.Modules.Leads;
 using WelnoFen.Data.Domain.Modules.News;
 using WelnoFen.Data.Domain.Modules.RalnerenUrl;
-using WelnoFen.Data.Domain.Modules.SplashScrenAds;
+using WelnoFen.Data.Domain.Modules.SplashScreenAds;
 
 namespace WelnoFen.Client.Tests;
 

@@ -1,7 +1,7 @@
 using System.Collections.Generic;
 using System.Threading;
 using System.Threading.Tasks;
-using WelnoFen.Data.Domain.Modules.SplashScrenAds;
+using WelnoFen.Data.Domain.Modules.SplashScreenAds;
 
 namespace WelnoFen.Client.Abstract.v1.Modules.SplashScreenAds
 {

@@ -1,6 +1,6 @@
 using WelnoFen.Client.Abstract.v1.Modules.SplashScreenAds;
 using WelnoFen.Client.Rest.Extensions;
-using WelnoFen.Data.Domain.Modules.SplashScrenAds;
+using WelnoFen.Data.Domain.Modules.SplashScreenAds;
 using RestSharp;
 
 namespace WelnoFen.Client.Rest.v1.Modules.SplashScreenAds

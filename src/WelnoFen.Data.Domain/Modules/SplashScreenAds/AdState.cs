@@ -1,4 +1,4 @@
-namespace WelnoFen.Data.Domain.Modules.SplashScrenAds;
+namespace WelnoFen.Data.Domain.Modules.SplashScreenAds;
 
 /// <summary>
 /// Lifecycle states of a splash-screen ad; several states mark how it completed.

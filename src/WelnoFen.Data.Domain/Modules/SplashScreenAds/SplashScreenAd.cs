@@ -1,7 +1,7 @@
 using System;
 using System.Collections.Generic;
 
-namespace WelnoFen.Data.Domain.Modules.SplashScrenAds
+namespace WelnoFen.Data.Domain.Modules.SplashScreenAds
 {
     public class SplashScreenAd
     {

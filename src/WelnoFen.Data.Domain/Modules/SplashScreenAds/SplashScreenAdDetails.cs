@@ -1,4 +1,4 @@
-namespace WelnoFen.Data.Domain.Modules.SplashScrenAds
+namespace WelnoFen.Data.Domain.Modules.SplashScreenAds
 {
     /// <summary>
     /// One entry per Lcid, pairing a language code with the link that the ad opens.

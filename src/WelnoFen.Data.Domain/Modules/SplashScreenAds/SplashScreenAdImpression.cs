@@ -1,6 +1,6 @@
 using System;
 
-namespace WelnoFen.Data.Domain.Modules.SplashScrenAds
+namespace WelnoFen.Data.Domain.Modules.SplashScreenAds
 {
     /// <summary>
     /// One record per showing of an ad, with the same fields as a click record.

@@ -1,6 +1,6 @@
 using System;
 
-namespace WelnoFen.Data.Domain.Modules.SplashScrenAds
+namespace WelnoFen.Data.Domain.Modules.SplashScreenAds
 {
     /// <summary>
     /// One record per click on an ad; AdId holds the Id of the SplashScreenAd that was clicked.
