@@ -13,17 +13,17 @@ namespace WelnoFen.Client.Abstract.v1.Modules.RalnerenUrl
     {
         Task<long> GetTotalCountAsync(CancellationToken cancellationToken = default);
 
-        Task<global::WelnoFen.Data.Domain.Modules.RalnerenUrl.DxUrl> GetByIdAsync(string entityId, CancellationToken cancellationToken = default);
+        Task<DxUrl> GetByIdAsync(string entityId, CancellationToken cancellationToken = default);
 
-        Task<List<global::WelnoFen.Data.Domain.Modules.RalnerenUrl.DxUrl>> GetAsync(DxUrlSearchFilter filter = null, CancellationToken cancellationToken = default);
+        Task<List<DxUrl>> GetAsync(DxUrlSearchFilter filter = null, CancellationToken cancellationToken = default);
 
         /// <summary>
         /// PostSaveAsync creates an entity and returns it as saved, whereas PutSaveAsync replaces
         /// the entity identified by entityId.
         /// </summary>
-        Task<global::WelnoFen.Data.Domain.Modules.RalnerenUrl.DxUrl> PostSaveAsync(global::WelnoFen.Data.Domain.Modules.RalnerenUrl.DxUrl dxUrl, CancellationToken cancellationToken = default);
+        Task<DxUrl> PostSaveAsync(DxUrl dxUrl, CancellationToken cancellationToken = default);
 
-        Task PutSaveAsync(string entityId, global::WelnoFen.Data.Domain.Modules.RalnerenUrl.DxUrl dxUrl, CancellationToken cancellationToken = default);
+        Task PutSaveAsync(string entityId, DxUrl dxUrl, CancellationToken cancellationToken = default);
 
         Task DeleteAsync(string id, CancellationToken cancellationToken = default);
     }
