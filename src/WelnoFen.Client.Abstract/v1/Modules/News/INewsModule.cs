@@ -7,7 +7,7 @@ namespace WelnoFen.Client.Abstract.v1.Modules.News
     {
         INewsStatisticsModule Statistics { get; }
 
-        System.Threading.Tasks.Task<System.Collections.Generic.List<NewsResponse>> PostRequestAsync(
-            NewsRequest newsRequest, System.Threading.CancellationToken ct = default);
+        Task<List<NewsResponse>> PostRequestAsync(
+            NewsRequest newsRequest, CancellationToken ct = default);
     }
 }

@@ -5,7 +5,7 @@ namespace WelnoFen.Client.Abstract.v1.Modules.News
     /// </summary>
     public interface INewsStatisticsModule
     {
-        System.Threading.Tasks.Task<bool> PostSaveAsync(
-            NewsStatisticsRequest statisticsRequest, System.Threading.CancellationToken ct = default);
+        Task<bool> PostSaveAsync(
+            NewsStatisticsRequest statisticsRequest, CancellationToken ct = default);
     }
 }
