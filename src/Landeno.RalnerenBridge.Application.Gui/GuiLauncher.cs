@@ -26,17 +26,17 @@ public class GuiLauncher : IExternalCommand, IExternalCommandAvailability
     {
         // The constructor builds the host and runs startup checks; a failed check closes the
         // window and sets ErrorOccured, so the command must stop here.
-        var mw = new MainWindow(commandData);
+        var mainWindow = new MainWindow(commandData);
 
-        if (mw.ErrorOccured)
+        if (mainWindow.ErrorOccured)
         {
             return Result.Failed;
         }
 
-        mw.UpdateShellViewModelProperties(commandData, mw);
+        mainWindow.UpdateShellViewModelProperties(commandData, mainWindow);
 
         // Modal: Revit's command waits until the window closes, which is when telemetry is sent.
-        mw.ShowDialog();
+        mainWindow.ShowDialog();
 
         return Result.Succeeded;
     }
