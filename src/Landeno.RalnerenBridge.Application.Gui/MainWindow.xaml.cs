@@ -75,13 +75,13 @@ public partial class MainWindow
         
             // A false result means authentication or the Revit version check failed; the window is
             // closed before it was ever shown.
-            var isPre24AReleaseBuildResult = StartupBuilder
+            var startupChecksPassed = StartupBuilder
                 .Create(_host.Services, logger, tracker)
                 .WithAuthentication()
                 .WithRevitVersion(_revitVersion!)
                 .TryBuild();
         
-            if (!isPre24AReleaseBuildResult)
+            if (!startupChecksPassed)
             {
                 Close();
                 ErrorOccured = true;
