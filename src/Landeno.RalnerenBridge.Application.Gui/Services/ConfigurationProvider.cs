@@ -18,7 +18,7 @@ internal static class ConfigurationProvider
         // Application type stays Production even in the development configuration; only the
         // deployment environment differs.
         var applicationType = Landeno.RalnerenBridge.Infrastructure.Abstractions.Enums.ApplicationType.Production;
-        var ApplicationEnv = Landeno.RalnerenBridge.Infrastructure.Abstractions.Enums.DeploymentEnvironment.Development;
+        var deploymentEnvironment = Landeno.RalnerenBridge.Infrastructure.Abstractions.Enums.DeploymentEnvironment.Development;
 
         return new DatahubTelemetryConfiguration
         {
@@ -26,7 +26,7 @@ internal static class ConfigurationProvider
             Version = Assembly.GetExecutingAssembly().GetName().Version?.ToString(),
             ServiceInstanceId = RalnerenInfoAccess.GetInstanceId(),
             ApplicationType = applicationType,
-            DeploymentEnvironment = ApplicationEnv,
+            DeploymentEnvironment = deploymentEnvironment,
             OtlpAuthToken = bearerToken,
             DatahubLogLevel = LogLevel.Debug,
             SpecificLogLevels = new Dictionary<string, LogLevel>()
