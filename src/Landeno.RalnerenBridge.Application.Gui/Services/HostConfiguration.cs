@@ -78,7 +78,6 @@ internal static class HostConfiguration
         builder.Services.AddSingleton<LoginExpiredWindowViewModel>();
         builder.Services.AddSingleton<ContractExpiredWindowViewModel>();
 
-        var host = builder.Build();
-        return host;
+        return builder.Build();
     }
 }

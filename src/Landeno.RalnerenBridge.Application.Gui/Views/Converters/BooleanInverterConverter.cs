@@ -12,8 +12,7 @@ public class BooleanInverterConverter : IValueConverter
     {
         if (value is bool)
         {
-            var isChecked = (bool)value;
-            return !isChecked;
+            return !(bool)value;
         }
 
         return value;
@@ -23,8 +22,7 @@ public class BooleanInverterConverter : IValueConverter
     {
         if (value is bool)
         {
-            var isChecked = (bool)value;
-            return !isChecked;
+            return !(bool)value;
         }
 
         return value;
