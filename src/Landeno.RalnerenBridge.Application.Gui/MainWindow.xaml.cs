@@ -73,7 +73,7 @@ public partial class MainWindow
             logger.ApplicationStarting(Assembly.GetExecutingAssembly().GetCustomAttribute<AssemblyInformationalVersionAttribute>()?.InformationalVersion ?? string.Empty,
                 configuration["Datahub:Environment"] ?? string.Empty);
         
-            // A false result means authentication or the Revit version check failed; the window is
+            // A false result means one of the startup checks failed; the window is
             // closed before it was ever shown.
             var startupChecksPassed = StartupBuilder
                 .Create(_host.Services, logger, tracker)

@@ -70,7 +70,7 @@ internal sealed class StartupBuilder
             return false;
         }
 
-        // Only reached when every check passed; the null-forgiving revision version assumes
+        // Only reached when every check passed; the null-forgiving Revit version assumes
         // WithRevitVersion was called.
         StartupServices.InitProductTracking(_authenticationResult!, _revitVersion!, _tracking, _logger);
 

@@ -48,8 +48,8 @@ public partial class ProgressWindow
         {
             _progress.ProgressReported -= OnProgressReported;
             _viewModel.PropertyChanged -= OnViewModelPropertyChanged;
-            // Stops this window's dispatcher once it closes, which suggests the window runs on its
-            // own UI thread.
+            // Stops this window's dispatcher once it closes; the window runs on its own UI thread
+            // (see DialogService.ShowImportProgress).
             Dispatcher.BeginInvokeShutdown(System.Windows.Threading.DispatcherPriority.Normal);
         };
     }
