@@ -31,5 +31,5 @@ public partial class AboutWindowViewModel : ObservableObject
     [ObservableProperty] private string _infoText = string.Empty;
 
     [ObservableProperty]
-    private ImageSource? _logo = ByteArrayToImageSource.Convert(Resources.Resources.Icons.RalneRen_Logo_80x80);
+    private ImageSource? _logo = ByteArrayToImageSource.Convert(Icons.RalneRen_Logo_80x80);
 }

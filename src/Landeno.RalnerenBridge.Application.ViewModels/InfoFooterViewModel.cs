@@ -18,7 +18,7 @@ public partial class InfoFooterViewModel(
     [ObservableProperty]
     private string _licenseActive = "licenseActive";
     [ObservableProperty]
-    private ImageSource _infoIcon = RalnerenBridge.Application.ViewModels.Extensions.ByteArrayToImageSource.Convert(Icons.Info_grey);
+    private ImageSource _infoIcon = ByteArrayToImageSource.Convert(Icons.Info_grey);
 
     public void UpdateProperties(int remainingDays)
     {
