@@ -7,9 +7,9 @@ using Landeno.RalnerenBridge.Infrastructure.Tracking;
 
 namespace Landeno.RalnerenBridge.Application.ViewModels;
 
-#region Constructor
 public partial class ContractExpiredWindowViewModel : ObservableObject
 {
+    #region Constructor
     /// <summary>
     /// Sets the notice text once from the translation resources, so it stays in the language that
     /// was active when the window was created.

@@ -16,9 +16,6 @@ namespace Landeno.RalnerenBridge.Application.ViewModels;
 
 public partial class IfcTreeNodeViewModel : ObservableObject
 {
-    #region Private readonly fields
-    #endregion
-
     #region Constructor
     /// <summary>
     /// The styling starts as black, normal weight and normal style. IfcTreeViewModel.TraverseTree
@@ -37,6 +34,7 @@ public partial class IfcTreeNodeViewModel : ObservableObject
         _fontStyle = FontStyles.Normal;
         Children = new ObservableCollection<IfcTreeNodeViewModel>();
     }
+    #endregion
 
     #region Properties
     public IfcElementStatus Status { get; set; }
@@ -74,7 +72,6 @@ public partial class IfcTreeNodeViewModel : ObservableObject
     /// </summary>
     [ObservableProperty]
     private bool _isExpanded;
-    #endregion
     #endregion
 
     #region Methods
