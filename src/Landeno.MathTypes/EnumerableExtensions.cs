@@ -58,10 +58,10 @@ namespace Landeno.MathTypes
         /// </summary>
         public static IEnumerable<TValue> RotateUntil<TValue>(this IEnumerable<TValue> list, Func<TValue, bool> func)
         {
-            var num = list.IndexOf(func);
-            if (num != -1)
+            var index = list.IndexOf(func);
+            if (index != -1)
             {
-                return list.Rotate(num);
+                return list.Rotate(index);
             }
 
             return list;
@@ -485,23 +485,23 @@ namespace Landeno.MathTypes
             if (enumerator.MoveNext())
             {
                 var first = enumerator.Current;
-                var second = first;
+                var prev = first;
                 if (enumerator.MoveNext())
                 {
-                    var third = enumerator.Current;
-                    var fourth = third;
+                    var second = enumerator.Current;
+                    var cur = second;
                     while (enumerator.MoveNext())
                     {
                         var next = enumerator.Current;
-                        func(second, fourth, next);
-                        second = fourth;
-                        fourth = next;
+                        func(prev, cur, next);
+                        prev = cur;
+                        cur = next;
                     }
 
                     // These two calls close the loop: the last element is the middle of the first
                     // wrap and the first element the middle of the second.
-                    func(second, fourth, first);
-                    func(fourth, first, third);
+                    func(prev, cur, first);
+                    func(cur, first, second);
                 }
             }
         }
@@ -522,31 +522,31 @@ namespace Landeno.MathTypes
             if (enumerator.MoveNext())
             {
                 var first = enumerator.Current;
-                var second = first;
+                var prev = first;
                 if (enumerator.MoveNext())
                 {
-                    var third = enumerator.Current;
-                    var fourth = third;
+                    var second = enumerator.Current;
+                    var cur = second;
                     while (enumerator.MoveNext())
                     {
                         var next = enumerator.Current;
-                        if (pred(second, fourth, next))
+                        if (pred(prev, cur, next))
                         {
-                            return Tuple.Create(second, fourth, next);
+                            return Tuple.Create(prev, cur, next);
                         }
 
-                        second = fourth;
-                        fourth = next;
+                        prev = cur;
+                        cur = next;
                     }
 
-                    if (pred(second, fourth, first))
+                    if (pred(prev, cur, first))
                     {
-                        return Tuple.Create(second, fourth, first);
+                        return Tuple.Create(prev, cur, first);
                     }
 
-                    if (pred(fourth, first, third))
+                    if (pred(cur, first, second))
                     {
-                        return Tuple.Create(fourth, first, third);
+                        return Tuple.Create(cur, first, second);
                     }
                 }
             }
