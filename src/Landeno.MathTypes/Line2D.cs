@@ -266,13 +266,13 @@ namespace Landeno.MathTypes
         /// <remarks>If the lines are overlapping will always return true</remarks>
         public bool StraightLineIntersection(Line2D other, out Vector2D pos, double tolerance = 0.00001)
         {
-            // t10 and t20 are false for vertical lines, and each branch below handles one mix of
-            // vertical and sloped lines.
-            var t10 = Equation(out var a1, out var b1, tolerance);
-            var t20 = other.Equation(out var a2, out var b2, tolerance);
+            // hasSlope and otherHasSlope are false for vertical lines, and each branch below
+            // handles one mix of vertical and sloped lines.
+            var hasSlope = Equation(out var a1, out var b1, tolerance);
+            var otherHasSlope = other.Equation(out var a2, out var b2, tolerance);
 
             // Overlapping segments is inclusive
-            if (t10 && t20 && MathFunctions.ApproxEquals(a1, a2, tolerance))
+            if (hasSlope && otherHasSlope && MathFunctions.ApproxEquals(a1, a2, tolerance))
             {
                 // Equal slopes with different intercepts mean distinct parallel lines, so there is
                 // no intersection.
@@ -289,16 +289,16 @@ namespace Landeno.MathTypes
                 return true;
             }
 
-            if (!t10)
+            if (!hasSlope)
             {
-                if (!t20)
+                if (!otherHasSlope)
                 {
                     // Check if its a point
                     if (MathFunctions.ApproxEquals(_points[0].X, other.Points[0].X, tolerance))
                     {
                         // Check overlapping on y axis
-                        var yVal2 = (Math.Max(MinY, other.MinY) + Math.Min(MaxY, other.MaxY)) / 2.0;
-                        pos = new Vector2D(_points[0].X, yVal2);
+                        var yMid = (Math.Max(MinY, other.MinY) + Math.Min(MaxY, other.MaxY)) / 2.0;
+                        pos = new Vector2D(_points[0].X, yMid);
                         return true;
                     }
 
@@ -312,7 +312,7 @@ namespace Landeno.MathTypes
                 return true;
             }
 
-            if (!t20)
+            if (!otherHasSlope)
             {
                 pos = new Vector2D(other.Start.X, other.Start.X * a1 + b1);
                 return true;
@@ -320,8 +320,8 @@ namespace Landeno.MathTypes
 
             // This is where two sloped lines cross. For y = x and y = -x + 2: x = (2 - 0)/(1 + 1)
             // = 1, giving (1,1). The segment bounds are not checked here; Touches does that.
-            var xVal3 = (b2 - b1) / (a1 - a2);
-            pos = new Vector2D(xVal3, xVal3 * a1 + b1);
+            var xCross = (b2 - b1) / (a1 - a2);
+            pos = new Vector2D(xCross, xCross * a1 + b1);
 
             return true;
         }

@@ -979,7 +979,7 @@ public class LinePath2D
         int lineIndex = -1;
         double remainingLengthToEndPoint = double.NegativeInfinity;
 
-        int lineIndex2 = 0;
+        int currentLineIndex = 0;
         foreach (var line in Lines)
         {
             bool validLine = true;
@@ -990,14 +990,14 @@ public class LinePath2D
 
             if (!validLine)
             {
-                ++lineIndex2;
+                ++currentLineIndex;
             }
             else
             {
                 var lineDir = line.Direction;
                 if (lineDir.IsZero())
                 {
-                    ++lineIndex2; // Leere Linie: ignorieren
+                    ++currentLineIndex; // Leere Linie: ignorieren
                     continue;
                 }
 
@@ -1041,9 +1041,9 @@ public class LinePath2D
                     // ! Falls Strecke identisch, nehme den nachfolgende
                     minDistanceFound = currentMinDist;
                     closestPointOnPath = intersectionPt;
-                    lineIndex = lineIndex2;
+                    lineIndex = currentLineIndex;
                 }
-                ++lineIndex2;
+                ++currentLineIndex;
             }
         }
         return lineIndex;
@@ -1508,10 +1508,10 @@ public class LinePath2D
             ret.SplitIntoLoops(paths);
             // The second largest loop is chosen on purpose, so the largest one is not used; with
             // at most one loop the clipped ret is returned unchanged.
-            var biggestPath = FindSecondLargestPath(paths);
-            if (biggestPath != null)
+            var secondLargestPath = FindSecondLargestPath(paths);
+            if (secondLargestPath != null)
             {
-                ret = biggestPath;
+                ret = secondLargestPath;
             }
         }
         return ret;
