@@ -1204,7 +1204,7 @@ namespace Landeno.MathTypes
             // Accepts a total turning of ±2π within 1e-4, so a loop wound once around the point in
             // either direction counts as inside. Points off the loop's plane usually give a non-2π
             // sum.
-            return Math.Abs(Math.Abs(wn) - (2 * Math.PI)) < 1e-4f;
+            return Math.Abs(Math.Abs(wn) - MathFunctions.TWO_PI) < 1e-4f;
         }
 
         #endregion Point In Polygon  

@@ -33,9 +33,9 @@ namespace Landeno.MathTypes
         public static Vector3D FixedAngleRange(this Vector3D input)
         {
             var newVector = input;
-            newVector.X = newVector.X % (2 * Math.PI);
-            newVector.Y = newVector.Y % (2 * Math.PI);
-            newVector.Z = newVector.Z % (2 * Math.PI);
+            newVector.X = newVector.X % MathFunctions.TWO_PI;
+            newVector.Y = newVector.Y % MathFunctions.TWO_PI;
+            newVector.Z = newVector.Z % MathFunctions.TWO_PI;
             return newVector;
         }
 

@@ -44,7 +44,7 @@ namespace Landeno.MathTypes
                     var z = 1 - (2 * (i + (du / 2)));
                     // Max(0, …) keeps rounding from making the square root argument negative.
                     var r = Math.Sqrt(Math.Max(0, 1 - (z * z)));
-                    var theta = 2 * Math.PI * j;
+                    var theta = MathFunctions.TWO_PI * j;
                     var x = r * Math.Cos(theta);
                     var y = r * Math.Sin(theta);
 
@@ -67,7 +67,7 @@ namespace Landeno.MathTypes
             for (double j = 0; j < 1; j += du)
             {
                 // Steps of 18° around the Z axis, starting at +X, in the XY plane.
-                var theta = 2 * Math.PI * j;
+                var theta = MathFunctions.TWO_PI * j;
                 var x = Math.Cos(theta);
                 var y = Math.Sin(theta);
 
