@@ -264,7 +264,7 @@ namespace Landeno.MathTypes
         /// <param name="tolerance">Tolerance of the test</param>
         /// <returns>True or False</returns>
         /// <remarks>If the lines are overlapping will always return true</remarks>
-        public bool StraightLineIntersection(Line2D other, out Vector2D pos, double tolerance = 0.00001)
+        public bool StraightLineIntersection(Line2D other, out Vector2D pos, double tolerance = GeometricTolerance.defaultLinearTolerance)
         {
             // hasSlope and otherHasSlope are false for vertical lines, and each branch below
             // handles one mix of vertical and sloped lines.
@@ -405,7 +405,7 @@ namespace Landeno.MathTypes
         /// <param name="point">Point to test</param>
         /// <param name="epsilon">The tolerance to use for floating point comparison</param>
         /// <returns>True if point was on the line, false otherwise</returns>
-        public bool IsPointOnLine(Vector2D point, double epsilon = 0.00001)
+        public bool IsPointOnLine(Vector2D point, double epsilon = GeometricTolerance.defaultLinearTolerance)
         {
             // Being close to the infinite line is not enough. Both endpoint distances must also
             // stay within the length, which keeps the point between Start and End.
@@ -424,7 +424,7 @@ namespace Landeno.MathTypes
         /// <param name="point">Point to test</param>
         /// <param name="tolerance">The tolerance to use for floating point comparison</param>
         /// <returns>True if point was on the line, false otherwise</returns>
-        public bool IsPointInLine(Vector2D point, double tolerance = 0.00001)
+        public bool IsPointInLine(Vector2D point, double tolerance = GeometricTolerance.defaultLinearTolerance)
         {
             if (OrthogonalDistanceToPoint(point) > tolerance) return false;
 

@@ -1101,7 +1101,7 @@ public class LinePath2D
         for (int i = 0; i < ptCount; ++i)
         {
             var line = new Line2D(pathPoints[i], pathPoints[i + 1]);
-            if (line.StraightLineIntersection(lineToCheck, out var isectPt, 1e-5) && line.IsPointOnLine(isectPt, 1e-5))
+            if (line.StraightLineIntersection(lineToCheck, out var isectPt, GeometricTolerance.defaultLinearTolerance) && line.IsPointOnLine(isectPt, GeometricTolerance.defaultLinearTolerance))
             {
                 return i;
             }
@@ -1135,7 +1135,7 @@ public class LinePath2D
         for (int i = firstIndex; i < lastIndex - 1; ++i)
         {
             var line = new Line2D(pathPoints[i], pathPoints[i + 1]);
-            if (line.StraightLineIntersection(lineToCheck, out var isectPt, 1e-5) && line.IsPointOnLine(isectPt, 1e-5))
+            if (line.StraightLineIntersection(lineToCheck, out var isectPt, GeometricTolerance.defaultLinearTolerance) && line.IsPointOnLine(isectPt, GeometricTolerance.defaultLinearTolerance))
             {
                 return i;
             }
@@ -1155,7 +1155,7 @@ public class LinePath2D
         for (int i = 0; i < ptCount; ++i)
         {
             var line = new Line2D(pathPoints[i], pathPoints[(i + 1) % ptCount]);
-            if (line.StraightLineIntersection(lineToCheck, out var isectPt, 1e-5) && line.IsPointOnLine(isectPt, 1e-5) && lineToCheck.IsPointOnLine(isectPt, 1e-5))
+            if (line.StraightLineIntersection(lineToCheck, out var isectPt, GeometricTolerance.defaultLinearTolerance) && line.IsPointOnLine(isectPt, GeometricTolerance.defaultLinearTolerance) && lineToCheck.IsPointOnLine(isectPt, GeometricTolerance.defaultLinearTolerance))
             {
                 return i;
             }
@@ -1186,7 +1186,7 @@ public class LinePath2D
         for (int id = firstIndex; id % ptCount != lastIndex; ++id)
         {
             var line = new Line2D(pathPoints[id % ptCount], pathPoints[(id + 1) % ptCount]);
-            if (line.StraightLineIntersection(lineToCheck, out var isectPt, 1e-5) && line.IsPointOnLine(isectPt, 1e-5) && lineToCheck.IsPointOnLine(isectPt, 1e-5))
+            if (line.StraightLineIntersection(lineToCheck, out var isectPt, GeometricTolerance.defaultLinearTolerance) && line.IsPointOnLine(isectPt, GeometricTolerance.defaultLinearTolerance) && lineToCheck.IsPointOnLine(isectPt, GeometricTolerance.defaultLinearTolerance))
             {
                 return id % ptCount;
             }
