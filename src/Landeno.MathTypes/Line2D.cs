@@ -530,15 +530,15 @@ namespace Landeno.MathTypes
         /// <returns></returns>
         public bool IsParallel(Line2D other, double tolerance = 0.00001)
         {
-            var t0 = Equation(out var a1, out var b1, tolerance);
-            var t1 = other.Equation(out var a2, out var b2, tolerance);
+            var hasSlope = Equation(out var a1, out var b1, tolerance);
+            var otherHasSlope = other.Equation(out var a2, out var b2, tolerance);
 
             // Overlapping segments is inclusive
-            if (t0 && t1 && MathFunctions.ApproxEquals(a1, a2, tolerance))
+            if (hasSlope && otherHasSlope && MathFunctions.ApproxEquals(a1, a2, tolerance))
                 return true;
 
             // Both vertical lines are parallel
-            return !t0 && !t1;
+            return !hasSlope && !otherHasSlope;
         }
     }
 }
