@@ -28,9 +28,7 @@ namespace Landeno.MathTypes
                         var srcMinPoint = new Vector3D(me._minPoint.X, me._minPoint.Y, 0);
                         var srcMaxPoint = new Vector3D(me._maxPoint.X, me._maxPoint.Y, 0);
 
-                        var dstBoundingBox = new BoundingBox3D(srcMinPoint, srcMaxPoint);
-
-                        return dstBoundingBox;
+                        return new BoundingBox3D(srcMinPoint, srcMaxPoint);
                 }
                 /// <summary>
                 /// A box is empty as soon as min exceeds max on either axis; a point box with min

@@ -30,9 +30,7 @@ namespace Landeno.MathTypes
                         var srcMinPoint = new Vector2D(me._minPoint.X, me._minPoint.Y);
                         var srcMaxPoint = new Vector2D(me._maxPoint.X, me._maxPoint.Y);
 
-                        var dstBoundingBox = new BoundingBox2D(srcMinPoint, srcMaxPoint);
-
-                        return dstBoundingBox;
+                        return new BoundingBox2D(srcMinPoint, srcMaxPoint);
                 }
 
                 #endregion

@@ -864,15 +864,13 @@ namespace Landeno.MathTypes
             firstLine.StraightLineIntersection(fourthLine, out var thirdPnt);
             firstLine.StraightLineIntersection(thirdLine, out var fourthPnt);
 
-            var retVal = new List<Vector2D>
+            return new List<Vector2D>
             {
                 firstPnt,
                 secondPnt,
                 thirdPnt,
                 fourthPnt
             };
-
-            return retVal;
         }
 
         /// <summary>

@@ -97,8 +97,7 @@ namespace Landeno.MathTypes
         {
             // Signed: an end angle below the start angle gives a negative length, and the points
             // then run clockwise.
-            var arcLength = radius * (endAngle - startAngle);
-            return arcLength;
+            return radius * (endAngle - startAngle);
         }
 
         public static IEnumerable<Ray3D> CalculateArcPoints(double radius, double startAngle, double endAngle, int number, CoordSys3D targetCoordSys)
