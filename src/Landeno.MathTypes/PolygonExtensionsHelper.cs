@@ -186,14 +186,14 @@ namespace Landeno.MathTypes
                     return result;
                 });
 
-            // This is the cross product of (end-start) and (curr-start). Despite the name, it is
-            // true when curr is collinear with start and end within tolerance.
-            bool DirectionChanged(Vector2D start, Vector2D end, Vector2D curr)
+            // This is the cross product of (end-start) and (curr-start). It is true when curr is
+            // collinear with start and end within tolerance.
+            bool IsCollinear(Vector2D start, Vector2D end, Vector2D curr)
             {
                 return MathFunctions.ApproxZero((end.X - start.X) * (curr.Y - start.Y) - (curr.X - start.X) * (end.Y - start.Y));
             }
 
-            bool TurnsLeft(Vector2D start, Vector2D end, Vector2D curr) => !DirectionChanged(start, end, curr) && (end.X - start.X) * (curr.Y - start.Y) - (curr.X - start.X) * (end.Y - start.Y) > 0;
+            bool TurnsLeft(Vector2D start, Vector2D end, Vector2D curr) => !IsCollinear(start, end, curr) && (end.X - start.X) * (curr.Y - start.Y) - (curr.X - start.X) * (end.Y - start.Y) > 0;
 
             var firstIndex = 0;
 
@@ -227,12 +227,12 @@ namespace Landeno.MathTypes
             var lastMaxIndex = 0;
             var secondIndex = numOfPoints - 1;
 
-            var maxPoint = points.Last().X;
+            var maxX = points.Last().X;
             var oldIdx = numOfPoints - 2;
 
             for (; oldIdx >= 0; oldIdx--)
             {
-                if (points[oldIdx].X != maxPoint)
+                if (points[oldIdx].X != maxX)
                 {
                     break;
                 }
@@ -253,7 +253,7 @@ namespace Landeno.MathTypes
 
                 // Points on the straight line between the extreme points are skipped, except the
                 // final one, which must always be added to close the chain.
-                if (DirectionChanged(start, end, curr) && i < lastMaxIndex)
+                if (IsCollinear(start, end, curr) && i < lastMaxIndex)
                 {
                     continue;
                 }
@@ -282,7 +282,7 @@ namespace Landeno.MathTypes
             {
                 var curr = points[i];
 
-                if (DirectionChanged(secondStart, secondEnd, curr) && i > lastMinIndex)
+                if (IsCollinear(secondStart, secondEnd, curr) && i > lastMinIndex)
                 {
                     continue;
                 }
