@@ -3,7 +3,7 @@ using System.Globalization;
 namespace Landeno.MathTypes.Tests;
 
 /// <summary>
-/// One test for each mended slip; each fails on the first commit's code.
+/// Edge cases of the geometry types, one test each.
 /// </summary>
 public class SlipTests
 {
