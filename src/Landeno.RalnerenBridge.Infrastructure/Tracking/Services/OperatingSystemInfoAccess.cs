@@ -1,6 +1,5 @@
 using System.ComponentModel;
 using Landeno.RalnerenBridge.Infrastructure.Tracking.Enums;
-using OsPlatform = System.OperatingSystem;
 
 namespace Landeno.RalnerenBridge.Infrastructure.Tracking.Services;
 
@@ -12,17 +11,17 @@ public static class OperatingSystemInfoAccess
     /// </summary>
     public static UserOperatingSystem GetUserOperatingSystem()
     {
-        if (OsPlatform.IsLinux())
+        if (OperatingSystem.IsLinux())
         {
             return UserOperatingSystem.Linux;
         }
 
-        if (OsPlatform.IsAndroid())
+        if (OperatingSystem.IsAndroid())
         {
             return UserOperatingSystem.Android;
         }
 
-        if (OsPlatform.IsIOS())
+        if (OperatingSystem.IsIOS())
         {
             return UserOperatingSystem.IOS;
         }
