@@ -45,9 +45,8 @@ internal static class RemoteConfigCheck
                 var jsonString = response.Content.ReadAsStringAsync().Result;
                 if (!string.IsNullOrWhiteSpace(jsonString))
                 {
-                    var jsonOptions = CreateSerializerOptions();
                     // A body of "null" deserializes to null, which is returned as-is.
-                    var configurationRemote = JsonSerializer.Deserialize<DatahubTelemetryConfigurationOverride>(jsonString, jsonOptions);
+                    var configurationRemote = JsonSerializer.Deserialize<DatahubTelemetryConfigurationOverride>(jsonString, CreateSerializerOptions());
                     Console.WriteLine($"{DateTime.UtcNow}: Remote config found for id {configuration.ServiceInstanceId}");
                     return configurationRemote;
                 }
