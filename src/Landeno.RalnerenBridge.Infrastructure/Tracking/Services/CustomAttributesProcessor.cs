@@ -37,7 +37,7 @@ public sealed class CustomAttributesProcessor(ICustomAttributesProvider provider
         // The existing attributes are copied into a new list because the record's own list may be
         // read-only; a null list is treated as empty. Provider entries are appended, so duplicate
         // keys can appear twice.
-        var newAttributes = new List<KeyValuePair<string, object?>>((data.Attributes ?? []));
+        var newAttributes = new List<KeyValuePair<string, object?>>(data.Attributes ?? []);
         newAttributes.AddRange(_provider.Attributes);
 
         data.Attributes = newAttributes;
